@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class EffectRoleRevese : MonoBehaviour {
+    private float m_timer;
+    private float m_liveTime = 5f; 
+    void Start () {
+	
+	}
+	
+	void Update () {
+        m_timer += Time.deltaTime;
+        if (m_timer > m_liveTime)
+        {
+            Destroy(this.gameObject);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Game_BackGround : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		DontDestroyOnLoad (gameObject);
+	}
+}
