@@ -1434,7 +1434,7 @@ public class GameMaster : MonoBehaviour {
     
     // 检测指引是否失败，倒数1秒之后各个对象回到原位，
     // 游戏继续进行，前2个指引都会延续到 敌人秒了之后才会消息
-	public void GuideDeadRetry(float time)
+	public void GuideDeadRetry(float time = 0f)
 	{
 		// A second death during a retry is ignored until ResumeGameMove clears isRetrying.
 		if(isRetrying) return;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Spine;
 using UnityEngine.UI;
 
 /// <summary>

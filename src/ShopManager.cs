@@ -390,10 +390,10 @@ public class ShopManager : MonoBehaviour {
         } else {
             switch (Single.GetInstance().CheckGameLanguage())
             {
-                case VLanguage.ChineseS:
+                case GameLanguage.Chinese_S:
                     m_Text_AdsTime.text = "已完成"; ;
                     break;
-                case VLanguage.ChineseT:
+                case GameLanguage.Chinese_T:
                     m_Text_AdsTime.text = "已达成";;
                     break;
                 default:

@@ -811,7 +811,7 @@ public class ShopManager1 : MonoBehaviour {
     {
         if (m_Loading != null)
         {
-            m_Loading.GetComponent<LoadingManager> ().ForceMoveOut (isFail);
+            m_Loading.GetComponent<LoadingManager> ().ForceMoveOut (isReviveFail, isFail);
         }
     }
 }

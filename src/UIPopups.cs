@@ -13,6 +13,7 @@ public enum UIPopups
     Revive,//复活界面
     QuitGame,//退出游戏
     TimeOut,//守护超时
+    Load_UI,
 
     /// <summary>
     /// Set to 100, away from the 0 to 8 that Shop through TimeOut take in order.

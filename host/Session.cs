@@ -1,0 +1,195 @@
+/*
+ * One run of the game as a phone runs it: a fresh engine with the scenes in build order (Title,
+ * MainGame, Shop), started at Title, and the player's actions, each of which runs the frames it
+ * takes. Show prints the screen as text.
+ */
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Host;
+using UnityEngine.UI;
+
+namespace Host
+{
+	public class Session
+	{
+		// Popups and overlays the game instantiates, named as their prefabs.
+		static readonly string[] Popups = {
+			"Popup_Setting", "QuitGame", "Popup_Guide", "Popup_Skill", "ReviveSence", "Canvas_Reward",
+			"Canvas_OpenGift", "Canvas_Resume", "Canvas_Loading", "Canvas_TimeOut", "Canvas_SurvivalLock",
+			"LeakOfDiamonds"
+		};
+
+		bool m_Paused;
+
+		public Session(string dataPath, int seed = 0)
+		{
+			Engine.Reset(seed, dataPath);
+			Art.RegisterResources();
+			Engine.AddScene("Title", Scenes.Title.Build);
+			Engine.AddScene("MainGame", Scenes.MainGame.Build);
+			Engine.LoadScene("Title");
+		}
+
+		public bool Quit { get { return Engine.QuitRequested; } }
+
+		public void Frame()
+		{
+			if (!Engine.QuitRequested) Engine.Frame();
+		}
+
+		public void Wait(float seconds)
+		{
+			if (m_Paused) return;
+			for (int n = (int)Math.Round(seconds / Engine.FrameTime); n > 0 && !Quit; n--) Frame();
+		}
+
+		// Finds the active object at a scene path, or at the end of one ("Button_Right",
+		// "Canvas_Button/Button_Right").
+		public static GameObject Find(string path)
+		{
+			foreach (GameObject go in AllActive())
+			{
+				string full = PathOf(go.transform);
+				if (full == path || full.EndsWith("/" + path, StringComparison.Ordinal)) return go;
+			}
+			return null;
+		}
+
+		public static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		}
+
+		static List<GameObject> AllActive()
+		{
+			List<GameObject> found = new List<GameObject>();
+			foreach (GameObject root in Roots()) Collect(root.transform, found);
+			return found;
+		}
+
+		static void Collect(Transform t, List<GameObject> found)
+		{
+			if (!t.gameObject.activeSelf) return;
+			found.Add(t.gameObject);
+			for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), found);
+		}
+
+		static IEnumerable<GameObject> Roots()
+		{
+			List<GameObject> roots = new List<GameObject>();
+			foreach (Transform t in FindAll<Transform>())
+				if (t.parent == null) roots.Add(t.gameObject);
+			return roots;
+		}
+
+		// Every live component of a type, in the order the objects were created.
+		public static List<T> FindAll<T>() where T : Component
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in Engine.Objects())
+			{
+				T c = go.GetComponent<T>();
+				if (c != null) found.Add(c);
+			}
+			return found;
+		}
+
+		public void Down(GameObject target)
+		{
+			EventSystem.PointerDown(target);
+			Frame();
+		}
+
+		public void Up(GameObject target)
+		{
+			EventSystem.PointerUp(target);
+			EventSystem.PointerClick(target);
+			Frame();
+		}
+
+		public void Tap(GameObject target)
+		{
+			Down(target);
+			Up(target);
+		}
+
+		// One finger lands where the hero stands (on the start button, when it shows there) and
+		// drags by (dx, dy) screen pixels over the given time.
+		public void Drag(float dx, float dy, float seconds)
+		{
+			GameObject onHero = Find("Canvas_Button/Button_Start");
+			if (onHero != null) EventSystem.PointerDown(onHero);
+			int steps = Math.Max(2, (int)Math.Round(seconds / Engine.FrameTime));
+			Vector2 origin = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			for (int i = 0; i <= steps && !Quit; i++)
+			{
+				Touch touch = new Touch();
+				touch.position = origin + new Vector2(dx, dy) * ((float)i / steps);
+				touch.phase = i == 0 ? TouchPhase.Began : (i == steps ? TouchPhase.Ended : TouchPhase.Moved);
+				Input.SetTouches(touch);
+				if (i == steps && onHero != null)
+				{
+					EventSystem.PointerUp(onHero);
+					EventSystem.PointerClick(onHero);
+				}
+				Frame();
+			}
+		}
+
+		public void Back()
+		{
+			Input.PressKey(KeyCode.Escape);
+			Frame();
+			Input.ReleaseKey(KeyCode.Escape);
+		}
+
+		public void Pause()
+		{
+			if (m_Paused) return;
+			Engine.ApplicationPause(true);
+			m_Paused = true;
+		}
+
+		public void Resume()
+		{
+			if (!m_Paused) return;
+			m_Paused = false;
+			Engine.ApplicationPause(false);
+			Frame();
+		}
+
+		public string Show()
+		{
+			StringBuilder s = new StringBuilder();
+			s.AppendLine("scene: " + Engine.ActiveScene + (m_Paused ? " (in the background)" : string.Empty));
+			List<string> popups = new List<string>();
+			foreach (GameObject go in AllActive())
+			{
+				Text text = go.GetComponent<Text>();
+				if (text != null && text.text.Length > 0) s.AppendLine("  " + PathOf(go.transform) + ": " + text.text);
+				TextMesh mesh = go.GetComponent<TextMesh>();
+				if (mesh != null && mesh.text.Length > 0) s.AppendLine("  " + PathOf(go.transform) + ": " + mesh.text);
+				if (go.transform.parent == null || go.transform.parent.name == "M_GameObjects")
+					foreach (string popup in Popups)
+						if (go.name == popup + "(Clone)") popups.Add(popup);
+			}
+			s.AppendLine("popups: " + (popups.Count == 0 ? "none" : string.Join(", ", popups)));
+			GameMaster gm = GameMaster.instance;
+			if (gm != null && gm.m_CurrentPlayer != null && gm.m_CurrentPlayer.activeInHierarchy)
+				s.AppendLine("hero: " + Where(gm.m_CurrentPlayer.transform.position));
+			List<string> enemies = new List<string>();
+			foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy")) enemies.Add(Where(e.transform.position));
+			if (enemies.Count > 0) s.AppendLine("enemies: " + string.Join(" ", enemies));
+			return s.ToString();
+		}
+
+		static string Where(Vector3 p)
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", p.x, p.z);
+		}
+	}
+}

@@ -1,0 +1,169 @@
+/*
+ * Stand-in for UnityEngine's colliders and the trigger part of physics: each frame the enabled
+ * colliders of active objects are checked for overlap (spheres, and boxes as their world-aligned
+ * bounds), and a pair that starts touching sends OnTriggerEnter to the scripts on both objects. Colliders on one object, or on an object and its parents, do not touch
+ * each other. Nothing is pushed; there is no gravity.
+ */
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		[SerializeField] internal bool m_Enabled = true;
+		public bool isTrigger = true;
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+
+		// The world shape: a sphere (center, radius) or a box (min, max).
+		internal virtual bool IsSphere { get { return false; } }
+		internal virtual void Bounds(out Vector3 min, out Vector3 max) { min = max = transform.position; }
+		internal virtual void Sphere(out Vector3 center, out float radius) { center = transform.position; radius = 0f; }
+
+		internal static float MaxScale(Transform t)
+		{
+			Vector3 s = t.lossyScaleApprox;
+			return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+
+		internal override bool IsSphere { get { return true; } }
+		internal override void Sphere(out Vector3 c, out float r)
+		{
+			c = transform.TransformPoint(center);
+			r = radius * MaxScale(transform);
+		}
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+
+		internal override bool IsSphere { get { return true; } }
+		internal override void Sphere(out Vector3 c, out float r)
+		{
+			c = transform.TransformPoint(center);
+			r = radius * MaxScale(transform);
+		}
+	}
+
+	public class CharacterController : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+
+		internal override bool IsSphere { get { return true; } }
+		internal override void Sphere(out Vector3 c, out float r)
+		{
+			c = transform.TransformPoint(center);
+			r = radius * MaxScale(transform);
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+
+		internal override void Bounds(out Vector3 min, out Vector3 max)
+		{
+			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+			max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 corner = center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
+				Vector3 w = transform.TransformPoint(corner);
+				min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
+				max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
+			}
+		}
+	}
+
+	internal static class Physics
+	{
+		// Who has already been told that they touch: (receiving object, other collider).
+		static readonly HashSet<KeyValuePair<GameObject, Collider>> s_Contacts = new HashSet<KeyValuePair<GameObject, Collider>>();
+
+		internal static void Clear() { s_Contacts.Clear(); }
+
+		internal static void Step()
+		{
+			List<Collider> colliders = new List<Collider>();
+			foreach (GameObject go in Host.Engine.LiveObjects())
+				if (go.activeInHierarchy)
+					foreach (Component c in go.m_Components)
+						if (c is Collider && ((Collider)c).m_Enabled && !c.m_Destroyed) colliders.Add((Collider)c);
+
+			HashSet<KeyValuePair<GameObject, Collider>> now = new HashSet<KeyValuePair<GameObject, Collider>>();
+			List<KeyValuePair<GameObject, Collider>> found = new List<KeyValuePair<GameObject, Collider>>();
+			for (int i = 0; i < colliders.Count; i++)
+				for (int j = i + 1; j < colliders.Count; j++)
+				{
+					Collider a = colliders[i], b = colliders[j];
+					if (Related(a.transform, b.transform) || !Overlap(a, b)) continue;
+					found.Add(new KeyValuePair<GameObject, Collider>(a.gameObject, b));
+					found.Add(new KeyValuePair<GameObject, Collider>(b.gameObject, a));
+				}
+
+			now.UnionWith(found);
+			List<KeyValuePair<GameObject, Collider>> enters = new List<KeyValuePair<GameObject, Collider>>();
+			foreach (KeyValuePair<GameObject, Collider> contact in found)
+				if (!s_Contacts.Contains(contact) && !enters.Contains(contact)) enters.Add(contact);
+			s_Contacts.Clear();
+			s_Contacts.UnionWith(now);
+
+			foreach (KeyValuePair<GameObject, Collider> contact in enters)
+			{
+				// An earlier message this frame may have switched either side off.
+				if (!contact.Key.activeInHierarchy || !contact.Value.m_Enabled || contact.Value.m_Destroyed) continue;
+				if (!contact.Value.gameObject.activeInHierarchy) continue;
+				Send(contact.Key, "OnTriggerEnter", contact.Value);
+			}
+		}
+
+		static void Send(GameObject receiver, string message, Collider other)
+		{
+			foreach (Component c in receiver.m_Components.ToArray())
+				if (c is MonoBehaviour && ((MonoBehaviour)c).m_Enabled && !c.m_Destroyed && receiver.activeInHierarchy)
+					Messages.Call((MonoBehaviour)c, message, other);
+		}
+
+		static bool Related(Transform a, Transform b)
+		{
+			for (Transform t = a; t != null; t = t.m_Parent) if (t == b) return true;
+			for (Transform t = b; t != null; t = t.m_Parent) if (t == a) return true;
+			return false;
+		}
+
+		static bool Overlap(Collider a, Collider b)
+		{
+			if (a.IsSphere && b.IsSphere)
+			{
+				Vector3 ca, cb; float ra, rb;
+				a.Sphere(out ca, out ra);
+				b.Sphere(out cb, out rb);
+				return (ca - cb).sqrMagnitude <= (ra + rb) * (ra + rb);
+			}
+			if (a.IsSphere || b.IsSphere)
+			{
+				Collider sphere = a.IsSphere ? a : b, box = a.IsSphere ? b : a;
+				Vector3 c, min, max; float r;
+				sphere.Sphere(out c, out r);
+				box.Bounds(out min, out max);
+				Vector3 nearest = new Vector3(Mathf.Clamp(c.x, min.x, max.x), Mathf.Clamp(c.y, min.y, max.y), Mathf.Clamp(c.z, min.z, max.z));
+				return (nearest - c).sqrMagnitude <= r * r;
+			}
+			Vector3 amin, amax, bmin, bmax;
+			a.Bounds(out amin, out amax);
+			b.Bounds(out bmin, out bmax);
+			return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y && amin.z <= bmax.z && bmin.z <= amax.z;
+		}
+	}
+}

@@ -1,0 +1,101 @@
+/*
+ * Test helper: a fresh launch of the game in this process, as a new run of the program would be:
+ * the game's static state back to its initial values, its own data folder, and the host's
+ * Session started at Title. Dispose deletes the folder unless it is kept for a relaunch.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Host;
+using UnityEngine;
+using UnityEngine.Host;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	public sealed class GameRun : IDisposable
+	{
+		public readonly string DataPath;
+		public Session Session { get; private set; }
+		bool m_Keep;
+
+		public GameRun(string dataPath = null)
+		{
+			DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+			Launch();
+		}
+
+		// Starts the program again on the same data, as a second launch on the phone.
+		public void Launch()
+		{
+			ResetStatics();
+			Session = new Session(DataPath);
+			Session.Frame();
+		}
+
+		public GameRun Keep()
+		{
+			m_Keep = true;
+			return this;
+		}
+
+		public void Wait(float seconds) { Session.Wait(seconds); }
+
+		public void Tap(string path) { Session.Tap(Object(path)); }
+
+		public static GameObject Object(string path)
+		{
+			GameObject go = Session.Find(path);
+			Assert.True(go != null, "no active object at " + path);
+			return go;
+		}
+
+		public static bool Shows(string path) { return Session.Find(path) != null; }
+
+		public string Show() { return Session.Show(); }
+
+		public void AssertNoErrors()
+		{
+			Assert.True(Engine.Exceptions.Count == 0, "the game threw: " + (Engine.Exceptions.Count > 0 ? Engine.Exceptions[0].ToString() : ""));
+		}
+
+		// The game's static fields as their initializers left them, taken before any game code ran.
+		static Dictionary<FieldInfo, object> s_Initial;
+
+		// Every static field of the game back to its initial value (empty collections made anew),
+		// as in a new process.
+		static void ResetStatics()
+		{
+			if (s_Initial == null)
+			{
+				s_Initial = new Dictionary<FieldInfo, object>();
+				List<Type> types = new List<Type>(typeof(GameMaster).Assembly.GetTypes());
+				types.Add(typeof(Glb<Aux_UnityAndroid>));
+				foreach (Type t in types)
+				{
+					if (t.IsGenericTypeDefinition) continue;
+					RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) s_Initial[f] = f.GetValue(null);
+				}
+			}
+			foreach (KeyValuePair<FieldInfo, object> field in s_Initial)
+			{
+				object v = field.Value;
+				if (v is Array) v = ((Array)v).Clone();
+				else if (v is ICollection) v = Activator.CreateInstance(v.GetType());
+				field.Key.SetValue(null, v);
+			}
+		}
+
+		public void Dispose()
+		{
+			if (!m_Keep && Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+		}
+	}
+}
