@@ -46,6 +46,28 @@ namespace Tests
 
 		public void Wait(float seconds) { Session.Wait(seconds); }
 
+		// Through the intro, until the start screen has moved in.
+		public GameRun ToStartScreen()
+		{
+			Wait(7f);
+			return this;
+		}
+
+		// Sets saved data before MainGame loads, as a phone that has played before holds it.
+		public GameRun Prefs(params object[] keysAndValues)
+		{
+			for (int i = 0; i < keysAndValues.Length; i += 2)
+				PlayerPrefs.SetInt((string)keysAndValues[i], (int)keysAndValues[i + 1]);
+			return this;
+		}
+
+		// Whether AudioManager's music source number index is playing.
+		public static bool MusicPlays(int index)
+		{
+			AudioSource[] musics = (AudioSource[])typeof(AudioManager).GetField("m_Musics", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AudioManager.GetInstance());
+			return musics[index].isPlaying;
+		}
+
 		public void Tap(string path) { Session.Tap(Object(path)); }
 
 		public static GameObject Object(string path)
