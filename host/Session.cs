@@ -170,7 +170,7 @@ namespace Host
 			foreach (GameObject go in AllActive())
 			{
 				Text text = go.GetComponent<Text>();
-				if (text != null && text.text.Length > 0) s.AppendLine("  " + PathOf(go.transform) + ": " + text.text);
+				if (text != null && text.text.Length > 0 && text.color.a > 0.05f) s.AppendLine("  " + PathOf(go.transform) + ": " + text.text);
 				TextMesh mesh = go.GetComponent<TextMesh>();
 				if (mesh != null && mesh.text.Length > 0) s.AppendLine("  " + PathOf(go.transform) + ": " + mesh.text);
 				if (go.transform.parent == null || go.transform.parent.name == "M_GameObjects")

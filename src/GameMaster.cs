@@ -1936,7 +1936,7 @@ public class GameMaster : MonoBehaviour {
                 // is 240·0.25 = 60 units away from the player.
                 m_BeatPos = (m_EnemyPos - m_PlayerPos) / (m_EnemyPos - m_PlayerPos).magnitude  * (Distance * 0.6f) * Mathf.Pow((1f - (m_EnemyPos - m_PlayerPos).magnitude/Distance),2);
                 // The square-root factor is sqrt(push/(0.6·Distance)), here sqrt(60/240) = 0.5.
-                BeatBackTime *= Mathf.Sqrt(m_BeatPos.magnitude / Distance / 0.6f);
+                float m_BeatTime = BeatBackTime * Mathf.Sqrt(m_BeatPos.magnitude / Distance / 0.6f);
                 m_BeatPos = m_BeatPos + m_EnemyPos;	
 
                 // 将新计算出来的位置移动到初始位置允许出现的位置中
@@ -1964,7 +1964,7 @@ public class GameMaster : MonoBehaviour {
                 }
 
                 // Only x and z are tweened, so the enemy keeps its height.
-                iTween.MoveTo(m_traps[i], iTween.Hash("x", m_BeatPos.x, "z", m_BeatPos.z, "easetype", iTween.EaseType.easeOutQuart, "time", BeatBackTime));
+                iTween.MoveTo(m_traps[i], iTween.Hash("x", m_BeatPos.x, "z", m_BeatPos.z, "easetype", iTween.EaseType.easeOutQuart, "time", m_BeatTime));
             }
         }
 	}

@@ -264,7 +264,7 @@ public class Single : MonoBehaviour
     public void BeStabbed(Transform m_StabbedObj, GameObject TrapPencil)
     {
         Vector3 StabDirection = m_StabbedObj.position - TrapPencil.transform.position;
-        StabDirection = StabDirection / StabDirection.magnitude * 100 + new Vector3(Random.Range(-40, 40), 0f, Random.Range(-60, 60));
+        StabDirection = m_StabbedObj.position + StabDirection / StabDirection.magnitude * 100 + new Vector3(Random.Range(-40, 40), 0f, Random.Range(-60, 60));
         iTween.MoveTo(m_StabbedObj.gameObject, iTween.Hash("x", StabDirection.x, "z", StabDirection.z,
                                 "easetype", iTween.EaseType.easeOutCubic,
                                 "time", 1));

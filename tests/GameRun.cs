@@ -49,8 +49,42 @@ namespace Tests
 		// Through the intro, until the start screen has moved in.
 		public GameRun ToStartScreen()
 		{
-			Wait(7f);
+			Wait(8.5f);
 			return this;
+		}
+
+		// Runs frames until the condition holds (false if it never does within the time);
+		// eachFrame runs before every frame.
+		public bool Until(Func<bool> condition, float seconds, Action eachFrame = null)
+		{
+			for (int n = (int)(seconds / Engine.FrameTime); n > 0; n--)
+			{
+				if (condition()) return true;
+				if (eachFrame != null) eachFrame();
+				Session.Frame();
+			}
+			return condition();
+		}
+
+		public static GameMaster Master { get { return GameMaster.instance; } }
+		public static GameObject Hero { get { return GameMaster.instance.m_CurrentPlayer; } }
+		public static GameObject[] Enemies { get { return GameObject.FindGameObjectsWithTag("Enemy"); } }
+
+		// Holds every enemy on the field where it stands, as the game's own pause does.
+		public static void HoldEnemies()
+		{
+			foreach (GameObject e in Enemies)
+			{
+				if (e.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled) e.GetComponent<enmeyControl>().SetPauseGame(true);
+			}
+		}
+
+		// A hole the trap maker made, once it can swallow.
+		public static GameObject ArmedHole()
+		{
+			foreach (GameObject hole in GameObject.FindGameObjectsWithTag("Trap"))
+				if (hole.GetComponent<SphereCollider>().enabled) return hole;
+			return null;
 		}
 
 		// Sets saved data before MainGame loads, as a phone that has played before holds it.

@@ -137,14 +137,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Unity's GetComponentInChildren skips inactive objects.
+		// The object itself is always searched; below it, only active children are.
 		public T GetComponentInChildren<T>()
 		{
-			if (!activeInHierarchy) return default(T);
 			T found = GetComponent<T>();
 			if (found != null) return found;
 			foreach (Transform child in m_Transform.m_Children)
 			{
+				if (!child.gameObject.m_ActiveSelf) continue;
 				found = child.gameObject.GetComponentInChildren<T>();
 				if (found != null) return found;
 			}
