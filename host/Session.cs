@@ -178,6 +178,16 @@ namespace Host
 						if (go.name == popup + "(Clone)") popups.Add(popup);
 			}
 			s.AppendLine("popups: " + (popups.Count == 0 ? "none" : string.Join(", ", popups)));
+			// What can be tapped: a name, or its parent and name where two share the name.
+			List<GameObject> buttons = AllActive().FindAll(go => go.GetComponent<Button>() != null || go.GetComponent<EventTriggerListener>() != null);
+			List<string> names = buttons.ConvertAll(go => buttons.FindAll(b => b.name == go.name).Count > 1 && go.transform.parent != null
+				? go.transform.parent.name + "/" + go.name : go.name);
+			s.AppendLine("buttons: " + string.Join(" ", names));
+			List<string> ads = new List<string>();
+			if (AndroidActivity.BannerShown) ads.Add("banner");
+			if (AndroidActivity.VideoShowing) ads.Add("video playing");
+			if (AndroidActivity.InterstitialShowing) ads.Add("interstitial");
+			if (ads.Count > 0) s.AppendLine("ads: " + string.Join(", ", ads));
 			GameMaster gm = GameMaster.instance;
 			if (gm != null && gm.m_CurrentPlayer != null && gm.m_CurrentPlayer.activeInHierarchy)
 				s.AppendLine("hero: " + Where(gm.m_CurrentPlayer.transform.position));

@@ -87,6 +87,13 @@ namespace Tests
 			return null;
 		}
 
+		// An enemy walks onto an armed hole, away from the others.
+		public static void Swallow(GameObject enemy)
+		{
+			enemy.transform.position = new Vector3(200f, 70f, -150f);
+			ArmedHole().transform.position = enemy.transform.position;
+		}
+
 		// Sets saved data before MainGame loads, as a phone that has played before holds it.
 		public GameRun Prefs(params object[] keysAndValues)
 		{

@@ -68,8 +68,7 @@ namespace Tests
 				Assert.Equal("2", Score);
 
 				GameObject enemy = GameRun.Enemies[0];
-				GameRun.Enemies[1].transform.position = new Vector3(200f, 70f, -100f);
-				GameRun.ArmedHole().transform.position = enemy.transform.position;
+				GameRun.Swallow(enemy);
 				run.Wait(0.2f);
 				Assert.Equal(1, GameValues.getScores());
 				Assert.Equal("1", Score);
@@ -82,12 +81,6 @@ namespace Tests
 			}
 		}
 	
-		// Kills an enemy the way the game does, by having it walk onto an armed hole.
-		static void Swallow(GameObject enemy)
-		{
-			GameRun.ArmedHole().transform.position = enemy.transform.position;
-		}
-
 		[Fact]
 		public void ReachingTheTargetClearsTheLevelAndPlayGoesOnToTheNext()
 		{
@@ -97,11 +90,10 @@ namespace Tests
 				run.Tap("Button_Start");
 				Assert.True(run.Until(() => GameRun.ArmedHole() != null && GameRun.Enemies.Length == 2, 8f, GameRun.HoldEnemies));
 				GameObject[] enemies = GameRun.Enemies;
-				enemies[1].transform.position = new Vector3(200f, 70f, -100f);
-				Swallow(enemies[0]);
+				GameRun.Swallow(enemies[0]);
 				run.Wait(0.2f);
 				Assert.False(GameRun.Shows("Game_Success"));
-				Swallow(enemies[1]);
+				GameRun.Swallow(enemies[1]);
 				run.Wait(0.2f);
 
 				Assert.Equal(GameState.LevelComplete, GameRun.Master.m_GameState);

@@ -147,6 +147,82 @@ namespace Host.Scenes
 			gm.Canvas_Diamonds = Engine.Asset(() => Diamonds());
 			gm.Popup_Guide = Engine.Asset(() => Guide());
 			gm.Canvas_SurvivalLock = Engine.Asset(() => Image("Canvas_SurvivalLock", null).gameObject);
+			gm.ReviveSence = Engine.Asset(() => Revive());
+			gm.Canvas_Reward = Engine.Asset(() => Reward());
+			gm.Canvas_OpenGift = Engine.Asset(() => OpenGift());
+			gm.Canvas_Loading = Engine.Asset(() => Loading());
+			gm.Canvas_TimeOut = Engine.Asset(() => TimeOut());
+		}
+
+		static GameObject Revive()
+		{
+			GameObject popup = UI("ReviveSence");
+			Image("BackGround", popup);
+			GameObject uis = UI("UIs", popup);
+			Skeleton(Obj("CountDown", uis), Art.Skeleton("CountDown", "RC:5", "TC:0.5"), "RC");
+			GameObject ads = Button("Button_Ads", uis);
+			GameObject buy = Button("Button_Buy", uis);
+			GameObject close = Button("Button_Close", uis);
+			Text("Text_Info", uis);
+			ReviveManager revive = popup.AddComponent<ReviveManager>();
+			OnClick(ads, revive, "AdsRevive");
+			OnClick(buy, revive, "DiamondRevive");
+			OnClick(close, revive, "CloseRevive");
+			return popup;
+		}
+
+		public static GameObject Reward()
+		{
+			GameObject popup = UI("Canvas_Reward");
+			Image("BackGround", popup);
+			GameObject uis = UI("UIs", popup);
+			Text("Text_Reward", uis);
+			GameObject close = Button("Button_Close", uis);
+			OnClick(close, popup.AddComponent<RewardManager>(), "CloseReward");
+			return popup;
+		}
+
+		static GameObject OpenGift()
+		{
+			GameObject popup = UI("Canvas_OpenGift");
+			GameObject screen = Button("BackGround", popup);
+			Skeleton(Obj("GiftBoxAnim", popup), Art.Skeleton("GiftBox", "RC:1", "XH:1", "TC:0.8:wupin_RC@0.4"), "RC");
+			Skeleton(Obj("GiftShowAnim", popup), Art.Skeleton("GiftShow", "RC:0.8", "XH:1", "TC:0.6"), "RC");
+			Image("Image", UI("m_Gift", popup));
+			GameObject uis = UI("UIs", popup);
+			Text("Text_Discribe", uis);
+			GameObject use = Button("ButtonUse", uis);
+			Text("Text", use);
+			GameObject close = Button("ButtonClose", uis);
+			OpenGiftManager gift = popup.AddComponent<OpenGiftManager>();
+			gift.m_SpritesPart1 = Sprites("Part1_", 5);
+			gift.m_SpritesPart2 = Sprites("Part2_", 5);
+			gift.m_SpritesPart3 = Sprites("Part3_", 5);
+			OnClick(screen, gift, "ScreenClick");
+			OnClick(use, gift, "ClickButtonUse");
+			OnClick(close, gift, "ClickButtonClose");
+			return popup;
+		}
+
+		public static GameObject Loading()
+		{
+			GameObject popup = UI("Canvas_Loading");
+			GameObject back = Image("BackGround", popup).gameObject;
+			Animation(Image("Loading", back).gameObject);
+			Animation(Image("Image", back).gameObject);
+			popup.AddComponent<LoadingManager>();
+			return popup;
+		}
+
+		static GameObject TimeOut()
+		{
+			GameObject popup = UI("Canvas_TimeOut");
+			Text("Text", popup);
+			Text("Text_Small", popup);
+			GameObject close = Button("Button_Close", popup);
+			Text("Text", close);
+			OnClick(close, popup.AddComponent<TimeOutManager>(), "ClosePopup");
+			return popup;
 		}
 
 		static GameObject GameBackground()

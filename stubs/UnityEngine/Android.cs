@@ -17,12 +17,18 @@ namespace UnityEngine.Host
 		public static bool BannerShown { get; private set; }
 		public static int VideosPlayed { get; private set; }
 		public static int InterstitialsShown { get; private set; }
+		static double s_VideoEnds;
+		static double s_InterstitialEnds;
+
+		public static bool VideoShowing { get { return Time.s_Realtime < s_VideoEnds; } }
+		public static bool InterstitialShowing { get { return Time.s_Realtime < s_InterstitialEnds; } }
 
 		internal static void Reset()
 		{
 			BannerShown = false;
 			VideosPlayed = 0;
 			InterstitialsShown = 0;
+			s_VideoEnds = s_InterstitialEnds = 0;
 		}
 
 		internal static object Call(string method, object[] args)
@@ -33,11 +39,13 @@ namespace UnityEngine.Host
 					return true;
 				case "showAdVideo":
 					VideosPlayed++;
+					s_VideoEnds = Time.s_Realtime + VideoLength;
 					Engine.PostMessage(Receiver, "onAdVideoShown", string.Empty, 0f);
 					Engine.PostMessage(Receiver, "onAdVideoClosed", string.Empty, VideoLength);
 					return null;
 				case "showAdInter":
 					InterstitialsShown++;
+					s_InterstitialEnds = Time.s_Realtime + InterstitialLength;
 					Engine.PostMessage(Receiver, "onAdInterClosed", string.Empty, InterstitialLength);
 					return true;
 				case "showAdBanner":
