@@ -58,8 +58,9 @@ public class Trap_Tank : MonoBehaviour
 	}
 	public void MoveOut()
 	{
-		// Running at triple speed finishes the remaining animation sooner, and turning the
-		// collider off stops any further collisions while it plays.
+		// Running at triple speed finishes the remaining animation sooner; turning the collider
+		// off, and isEnd, stop any further collisions while it plays.
+		isEnd = true;
 		m_animation.timeScale=3f;
 		m_collider.enabled = false;
 	}

@@ -87,6 +87,21 @@ namespace Tests
 			return null;
 		}
 
+		// Starts a round at the given level, with that level unlocked.
+		public GameRun StartAt(int level)
+		{
+			Prefs("Game_Level_Max", level, "Game_Level", level).ToStartScreen();
+			Tap("Button_Start");
+			return this;
+		}
+
+		// Waits, holding the enemies, for the trap maker's trap of that name.
+		public GameObject WaitForTrap(string name, float seconds = 6f)
+		{
+			Assert.True(Until(() => GameObject.Find(name + "(Clone)") != null, seconds, HoldEnemies), "no " + name);
+			return GameObject.Find(name + "(Clone)");
+		}
+
 		// An enemy walks onto an armed hole, away from the others.
 		public static void Swallow(GameObject enemy)
 		{

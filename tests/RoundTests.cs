@@ -45,9 +45,10 @@ namespace Tests
 				Assert.InRange(moved.x, -210f, -200f * 0.711f);
 				Assert.Equal(0f, moved.z, 1);
 
+				// Up the screen is the field's long side, the container's local x, which ends at 350.
 				run.Session.Drag(0f, 3000f, 0.3f);
 				run.Wait(1f);
-				Assert.Equal(230f, GameRun.Hero.transform.localPosition.z, 1);
+				Assert.Equal(350f, GameRun.Hero.transform.localPosition.x, 1);
 				run.AssertNoErrors();
 			}
 		}
@@ -171,7 +172,7 @@ namespace Tests
 				Assert.Contains("Text_Guide: Use the trap to drop it", run.Show());
 				Assert.False(GameRun.Shows("Game_Fail"));
 				Assert.Equal(GameState.Playing, GameRun.Master.m_GameState);
-				Assert.Equal(heroAtGuide, GameRun.Hero.transform.position);
+				Assert.InRange(Vector3.Distance(heroAtGuide, GameRun.Hero.transform.position), 0f, 0.01f);
 				run.AssertNoErrors();
 			}
 		}

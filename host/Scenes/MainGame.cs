@@ -32,7 +32,11 @@ namespace Host.Scenes
 			Animation(camera);
 			camera.AddComponent<CameraAdjust>();
 
+			// The container is turned -90 about y: TouchControl's local bounds then run along the
+			// field's long side, and its local m_OrigPosition (343, 0, -11) is the world
+			// m_StartPosition (11, 70, 413).
 			GameObject container = Obj("M_GameObjects", null, 0f, 70f, 70f);
+			container.transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
 			Animation(container);
 			cgManager.m_GameObjects = container;
 			cgManager.m_PreLoadGameObjects = new GameObject[] { p.Enemy.gameObject, p.Pea, p.Diamond, p.Hole };
@@ -59,7 +63,9 @@ namespace Host.Scenes
 			GameObject fail = BuildFail(container, p);
 			UI("Canvas_Other", container);
 
-			GameObject creator = Obj("EnemyCreator", container, -25f, 0f, 340f);
+			// Enemies come in at the gate at the top of the field.
+			GameObject creator = Obj("EnemyCreator", container);
+			creator.transform.position = new Vector3(-25f, 70f, 390f);
 			creator.AddComponent<EnemyCreator>().m_enemy = p.Enemy;
 
 			TrapMaker trapMaker = Obj("TrapMaker", container).AddComponent<TrapMaker>();
@@ -70,7 +76,8 @@ namespace Host.Scenes
 			GameObject skills = Obj("SkillCollectManager", container);
 			for (int i = 1; i <= 3; i++)
 			{
-				GameObject energy = Obj("Energy" + i, skills, -260f + 60f * i, 0f, 420f);
+				GameObject energy = Obj("Energy" + i, skills);
+				energy.transform.position = new Vector3(-280f + 60f * i, 70f, 520f);
 				GameObject image = Obj("Image", energy);
 				Skeleton(image, p.Energy);
 				image.AddComponent<PeaCollections>();
@@ -145,8 +152,11 @@ namespace Host.Scenes
 		// The parts both result screens share: the buttons and their reward labels.
 		static GameObject ResultButtons(GameObject screen, string play)
 		{
+			// The play button's collider pushes the hero and the enemies aside.
 			GameObject buttons = UI("Canvas_Button", screen);
-			Sphere(Button(play, buttons), 60f);
+			GameObject playButton = Button(play, buttons);
+			playButton.tag = "ActiveButton";
+			Sphere(playButton, 60f);
 			Button("Button_Back", buttons);
 			foreach (string reward in new[] { "Button_Ads", "Button_Gift" })
 			{

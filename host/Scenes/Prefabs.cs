@@ -37,6 +37,7 @@ namespace Host.Scenes
 			Diamond.AddComponent<DiamondManager>();
 			Hole = BuildHole();
 			Traps[0] = Hole;
+			Scenes.Traps.Fill(Traps);
 			LevelItem = Tile("LevelItem", null);
 			Mark = UI("Mark");
 			Mark.AddComponent<Image>();
@@ -112,9 +113,10 @@ namespace Host.Scenes
 			light.AddComponent<LightManager>();
 			GameObject body = Obj("Body", player);
 
+			// The trail reaches further than the hero, so that an enemy meets the fire first.
 			GameObject firePath = Obj("FirePath");
 			firePath.tag = "Fire";
-			Sphere(firePath, 25f);
+			Sphere(firePath, 45f);
 			firePath.AddComponent<FirePath>();
 			GameObject fire = Obj("FireAnim");
 			Skeleton(fire, Art.Skeleton("Fire", "XH:1"), "XH", true);
@@ -147,11 +149,34 @@ namespace Host.Scenes
 			gm.Canvas_Diamonds = Engine.Asset(() => Diamonds());
 			gm.Popup_Guide = Engine.Asset(() => Guide());
 			gm.Canvas_SurvivalLock = Engine.Asset(() => Image("Canvas_SurvivalLock", null).gameObject);
+			gm.Props = Engine.Asset(() => Lollipop());
+			gm.Popup_Skill = Engine.Asset(() => Skill());
 			gm.ReviveSence = Engine.Asset(() => Revive());
 			gm.Canvas_Reward = Engine.Asset(() => Reward());
 			gm.Canvas_OpenGift = Engine.Asset(() => OpenGift());
 			gm.Canvas_Loading = Engine.Asset(() => Loading());
 			gm.Canvas_TimeOut = Engine.Asset(() => TimeOut());
+		}
+
+		// Flies in ("qifei") from the bottom of the field and lands ("luodi").
+		static GameObject Lollipop()
+		{
+			GameObject props = Obj("Props");
+			props.tag = "Props";
+			Skeleton(props, Art.Skeleton("Lollipop", "RC:1.5:qifei@0.3,luodi@1.3", "XH:1", "CF:0.6", "TC:0.5"), "RC");
+			Sphere(props, 40f);
+			props.AddComponent<LollipopManager>();
+			return props;
+		}
+
+		static GameObject Skill()
+		{
+			GameObject popup = UI("Popup_Skill");
+			Animation(popup);
+			Text("Text_Guide", UI("Image_Up", popup));
+			Image("Curtain", popup);
+			popup.AddComponent<Canvas_Skill>();
+			return popup;
 		}
 
 		static GameObject Revive()

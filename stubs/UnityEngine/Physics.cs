@@ -101,31 +101,37 @@ namespace UnityEngine
 					foreach (Component c in go.m_Components)
 						if (c is Collider && ((Collider)c).m_Enabled && !c.m_Destroyed) colliders.Add((Collider)c);
 
-			HashSet<KeyValuePair<GameObject, Collider>> now = new HashSet<KeyValuePair<GameObject, Collider>>();
-			List<KeyValuePair<GameObject, Collider>> found = new List<KeyValuePair<GameObject, Collider>>();
+			// Each touching pair, as (receiving collider, other collider), in a fixed order.
+			List<KeyValuePair<Collider, Collider>> found = new List<KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider a = colliders[i], b = colliders[j];
 					if (Related(a.transform, b.transform) || !Overlap(a, b)) continue;
-					found.Add(new KeyValuePair<GameObject, Collider>(a.gameObject, b));
-					found.Add(new KeyValuePair<GameObject, Collider>(b.gameObject, a));
+					found.Add(new KeyValuePair<Collider, Collider>(a, b));
+					found.Add(new KeyValuePair<Collider, Collider>(b, a));
 				}
 
-			now.UnionWith(found);
-			List<KeyValuePair<GameObject, Collider>> enters = new List<KeyValuePair<GameObject, Collider>>();
-			foreach (KeyValuePair<GameObject, Collider> contact in found)
-				if (!s_Contacts.Contains(contact) && !enters.Contains(contact)) enters.Add(contact);
-			s_Contacts.Clear();
-			s_Contacts.UnionWith(now);
-
-			foreach (KeyValuePair<GameObject, Collider> contact in enters)
+			// Told before and still touching, or told now; a pair whose side went off before its
+			// turn is not told and may enter later.
+			HashSet<KeyValuePair<GameObject, Collider>> told = new HashSet<KeyValuePair<GameObject, Collider>>(s_Contacts);
+			HashSet<KeyValuePair<GameObject, Collider>> now = new HashSet<KeyValuePair<GameObject, Collider>>();
+			foreach (KeyValuePair<Collider, Collider> pair in found)
 			{
-				// An earlier message this frame may have switched either side off.
-				if (!contact.Key.activeInHierarchy || !contact.Value.m_Enabled || contact.Value.m_Destroyed) continue;
-				if (!contact.Value.gameObject.activeInHierarchy) continue;
+				KeyValuePair<GameObject, Collider> contact = new KeyValuePair<GameObject, Collider>(pair.Key.gameObject, pair.Value);
+				now.Add(contact);
+				if (told.Contains(contact) || !Live(pair.Key) || !Live(pair.Value)) continue;
+				told.Add(contact);
 				Send(contact.Key, "OnTriggerEnter", contact.Value);
 			}
+			s_Contacts.Clear();
+			foreach (KeyValuePair<GameObject, Collider> contact in now)
+				if (told.Contains(contact)) s_Contacts.Add(contact);
+		}
+
+		static bool Live(Collider c)
+		{
+			return c.m_Enabled && !c.m_Destroyed && c.gameObject.activeInHierarchy;
 		}
 
 		static void Send(GameObject receiver, string message, Collider other)
