@@ -31,6 +31,7 @@ namespace Host
 			Art.RegisterResources();
 			Engine.AddScene("Title", Scenes.Title.Build);
 			Engine.AddScene("MainGame", Scenes.MainGame.Build);
+			Engine.AddScene("Shop", Scenes.Shop.Build);
 			Engine.LoadScene("Title");
 		}
 
@@ -59,9 +60,31 @@ namespace Host
 			return null;
 		}
 
+		// The names from the root down; a name that several siblings share gets its place
+		// among them, from 1 ("Suit2/ShopItem(Clone)[3]").
 		public static string PathOf(Transform t)
 		{
-			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+			string name = t.name;
+			if (t.parent != null)
+			{
+				int same = 0, place = 0;
+				for (int i = 0; i < t.parent.childCount; i++)
+				{
+					if (t.parent.GetChild(i).name != t.name) continue;
+					same++;
+					if (t.parent.GetChild(i) == t) place = same;
+				}
+				if (same > 1) name += "[" + place + "]";
+			}
+			return t.parent == null ? name : PathOf(t.parent) + "/" + name;
+		}
+
+		// The last parts of an object's path.
+		static string Tail(Transform t, int parts)
+		{
+			string[] names = PathOf(t).Split('/');
+			int from = Math.Max(0, names.Length - parts);
+			return string.Join("/", names, from, names.Length - from);
 		}
 
 		static List<GameObject> AllActive()
@@ -180,8 +203,7 @@ namespace Host
 			s.AppendLine("popups: " + (popups.Count == 0 ? "none" : string.Join(", ", popups)));
 			// What can be tapped: a name, or its parent and name where two share the name.
 			List<GameObject> buttons = AllActive().FindAll(go => go.GetComponent<Button>() != null || go.GetComponent<EventTriggerListener>() != null);
-			List<string> names = buttons.ConvertAll(go => buttons.FindAll(b => b.name == go.name).Count > 1 && go.transform.parent != null
-				? go.transform.parent.name + "/" + go.name : go.name);
+			List<string> names = buttons.ConvertAll(go => Tail(go.transform, buttons.FindAll(b => b.name == go.name).Count > 1 ? 2 : 1));
 			s.AppendLine("buttons: " + string.Join(" ", names));
 			List<string> ads = new List<string>();
 			if (AndroidActivity.BannerShown) ads.Add("banner");
