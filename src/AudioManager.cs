@@ -188,6 +188,10 @@ public class AudioManager : MonoBehaviour {
 	}
 	public void PauseMusic(int index)
 	{
+		if(index == 1 && M_GameData.GetInstance ().GetCurrentStage () == 1)
+		{
+			index = 7;
+		}
 		if(m_Musics[index].clip != null)
 		{
 			m_Musics[index].Pause();

@@ -152,6 +152,7 @@ namespace Host.Scenes
 			gm.Props = Engine.Asset(() => Lollipop());
 			gm.Popup_Skill = Engine.Asset(() => Skill());
 			gm.ReviveSence = Engine.Asset(() => Revive());
+			gm.Canvas_Resume = Engine.Asset(() => Resume());
 			gm.Canvas_Reward = Engine.Asset(() => Reward());
 			gm.Canvas_OpenGift = Engine.Asset(() => OpenGift());
 			gm.Canvas_Loading = Engine.Asset(() => Loading());
@@ -193,6 +194,14 @@ namespace Host.Scenes
 			OnClick(ads, revive, "AdsRevive");
 			OnClick(buy, revive, "DiamondRevive");
 			OnClick(close, revive, "CloseRevive");
+			return popup;
+		}
+
+		static GameObject Resume()
+		{
+			GameObject popup = UI("Canvas_Resume");
+			Text("Text", Image("BackGround", popup).gameObject);
+			popup.AddComponent<ResumeManager>();
 			return popup;
 		}
 
