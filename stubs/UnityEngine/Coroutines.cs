@@ -24,13 +24,11 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Root;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal object m_Wait;
 		internal int m_ResumeFrame;
@@ -55,22 +53,10 @@ namespace UnityEngine
 			}
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
-			co.m_Root = routine;
 			co.m_Stack.Push(routine);
 			s_Running.Add(co);
 			Step(co);
 			return co;
-		}
-
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in s_Running.ToArray())
-				if (co.m_Owner == owner && co.m_Root == routine) Finish(co);
-		}
-
-		internal static void Stop(Coroutine co)
-		{
-			if (co != null) Finish(co);
 		}
 
 		internal static void StopAll(MonoBehaviour owner)

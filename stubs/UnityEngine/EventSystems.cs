@@ -12,11 +12,7 @@ namespace UnityEngine.EventSystems
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
-	public class PointerEventData
-	{
-		public GameObject pointerPress;
-		public Vector2 position;
-	}
+	public class PointerEventData { }
 
 	public static class EventSystem
 	{
@@ -30,7 +26,6 @@ namespace UnityEngine.EventSystems
 			{
 				bool handled = false;
 				PointerEventData data = new PointerEventData();
-				data.pointerPress = t.gameObject;
 				foreach (Component c in t.gameObject.m_Components.ToArray())
 				{
 					T h = c as T;

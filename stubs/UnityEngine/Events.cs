@@ -26,7 +26,6 @@ namespace UnityEngine.Events
 		[NonSerialized] List<UnityAction> m_Listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { m_Listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
 
 		// The Inspector's wiring: call target.methodName(argument) on Invoke.
 		public void AddPersistentListener(Object target, string methodName, object argument = null)

@@ -27,9 +27,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -50,7 +48,6 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }

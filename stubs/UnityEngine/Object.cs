@@ -218,9 +218,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_Started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
-		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
-		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(routine); }
-		public void StopAllCoroutines() { Coroutines.StopAll(this); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -12,19 +12,27 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		[SerializeField] internal bool m_Enabled = true;
-		public bool isTrigger = true;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
-		// The world shape: a sphere (center, radius) or a box (min, max).
-		internal virtual bool IsSphere { get { return false; } }
-		internal virtual void Bounds(out Vector3 min, out Vector3 max) { min = max = transform.position; }
-		internal virtual void Sphere(out Vector3 center, out float radius) { center = transform.position; radius = 0f; }
-
-		internal static float MaxScale(Transform t)
+		// A round collider's center and radius in its own space; other shapes have none.
+		internal virtual bool Round(out Vector3 center, out float radius)
 		{
-			Vector3 s = t.lossyScaleApprox;
-			return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+			center = Vector3.zero;
+			radius = 0f;
+			return false;
+		}
+
+		// The world shape: a sphere (center, radius) or a box (min, max).
+		internal bool IsSphere { get { Vector3 c; float r; return Round(out c, out r); } }
+		internal virtual void Bounds(out Vector3 min, out Vector3 max) { min = max = transform.position; }
+
+		internal void Sphere(out Vector3 center, out float radius)
+		{
+			Round(out center, out radius);
+			center = transform.TransformPoint(center);
+			Vector3 s = transform.lossyScaleApprox;
+			radius *= Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
 		}
 	}
 
@@ -33,38 +41,17 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 
-		internal override bool IsSphere { get { return true; } }
-		internal override void Sphere(out Vector3 c, out float r)
-		{
-			c = transform.TransformPoint(center);
-			r = radius * MaxScale(transform);
-		}
+		internal override bool Round(out Vector3 c, out float r) { c = center; r = radius; return true; }
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-
-		internal override bool IsSphere { get { return true; } }
-		internal override void Sphere(out Vector3 c, out float r)
-		{
-			c = transform.TransformPoint(center);
-			r = radius * MaxScale(transform);
-		}
-	}
+	public class CapsuleCollider : Collider { }
 
 	public class CharacterController : Collider
 	{
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 
-		internal override bool IsSphere { get { return true; } }
-		internal override void Sphere(out Vector3 c, out float r)
-		{
-			c = transform.TransformPoint(center);
-			r = radius * MaxScale(transform);
-		}
+		internal override bool Round(out Vector3 c, out float r) { c = center; r = radius; return true; }
 	}
 
 	public class BoxCollider : Collider

@@ -149,7 +149,6 @@ namespace UnityEngine
 		[NonSerialized] float m_Time;
 
 		public bool isPlaying { get { return m_Playing != null; } }
-		public bool IsPlaying(string name) { return m_Playing != null && m_Playing.name == name; }
 
 		public bool Play(string animation)
 		{
