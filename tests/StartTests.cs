@@ -126,5 +126,21 @@ namespace Tests
 				run.AssertNoErrors();
 			}
 		}
-	}
+	
+		[Fact]
+		public void TheStartSaysWhyItCannotRunACommand()
+		{
+			using (GameRun run = new GameRun())
+			{
+				System.IO.StringWriter screen = new System.IO.StringWriter();
+				Assert.StartsWith("unknown command: jump", Host.Program.Run(run.Session, "jump", screen));
+				Assert.Equal("missing argument: tap", Host.Program.Run(run.Session, "tap", screen));
+				Assert.Equal("not a number: wait soon", Host.Program.Run(run.Session, "wait soon", screen));
+				Assert.Equal("no active object at Button_Nowhere", Host.Program.Run(run.Session, "tap Button_Nowhere", screen));
+				Assert.Null(Host.Program.Run(run.Session, "# a note", screen));
+				Assert.Null(Host.Program.Run(run.Session, "show", screen));
+				Assert.StartsWith("scene: ", screen.ToString());
+			}
+		}
+}
 }
