@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// DebugConsole
-/// The on-screen console of the SDK glue; here it prints to the log.
+/// The debug console Aux_UnityAndroid and Common_Expand write to; it prints to the log.
 /// </summary>
 public static class DebugConsole
 {
