@@ -103,22 +103,7 @@ namespace Host
 
 		static IEnumerable<GameObject> Roots()
 		{
-			List<GameObject> roots = new List<GameObject>();
-			foreach (Transform t in FindAll<Transform>())
-				if (t.parent == null) roots.Add(t.gameObject);
-			return roots;
-		}
-
-		// Every live component of a type, in the order the objects were created.
-		public static List<T> FindAll<T>() where T : Component
-		{
-			List<T> found = new List<T>();
-			foreach (GameObject go in Engine.Objects())
-			{
-				T c = go.GetComponent<T>();
-				if (c != null) found.Add(c);
-			}
-			return found;
+			return Array.FindAll(Engine.Objects(), go => go.transform.parent == null);
 		}
 
 		public void Down(GameObject target)
@@ -189,8 +174,9 @@ namespace Host
 		{
 			StringBuilder s = new StringBuilder();
 			s.AppendLine("scene: " + Engine.ActiveScene + (m_Paused ? " (in the background)" : string.Empty));
+			List<GameObject> shown = AllActive();
 			List<string> popups = new List<string>();
-			foreach (GameObject go in AllActive())
+			foreach (GameObject go in shown)
 			{
 				Text text = go.GetComponent<Text>();
 				if (text != null && text.text.Length > 0 && text.color.a > 0.05f) s.AppendLine("  " + PathOf(go.transform) + ": " + text.text);
@@ -202,7 +188,7 @@ namespace Host
 			}
 			s.AppendLine("popups: " + (popups.Count == 0 ? "none" : string.Join(", ", popups)));
 			// What can be tapped: a name, or its parent and name where two share the name.
-			List<GameObject> buttons = AllActive().FindAll(go => go.GetComponent<Button>() != null || go.GetComponent<EventTriggerListener>() != null);
+			List<GameObject> buttons = shown.FindAll(go => go.GetComponent<Button>() != null || go.GetComponent<EventTriggerListener>() != null);
 			List<string> names = buttons.ConvertAll(go => Tail(go.transform, buttons.FindAll(b => b.name == go.name).Count > 1 ? 2 : 1));
 			s.AppendLine("buttons: " + string.Join(" ", names));
 			List<string> ads = new List<string>();
