@@ -176,6 +176,7 @@ namespace Host
 			s.AppendLine("scene: " + Engine.ActiveScene + (m_Paused ? " (in the background)" : string.Empty));
 			List<GameObject> shown = AllActive();
 			List<string> popups = new List<string>();
+			Dictionary<string, List<string>> seen = new Dictionary<string, List<string>>();
 			foreach (GameObject go in shown)
 			{
 				Text text = go.GetComponent<Text>();
@@ -185,11 +186,18 @@ namespace Host
 				if (go.transform.parent == null || go.transform.parent.name == "M_GameObjects")
 					foreach (string popup in Popups)
 						if (go.name == popup + "(Clone)") popups.Add(popup);
+				Look(go, seen);
 			}
 			s.AppendLine("popups: " + (popups.Count == 0 ? "none" : string.Join(", ", popups)));
-			// What can be tapped: a name, or its parent and name where two share the name.
+			List<GameObject> tiles = shown.FindAll(go => go.tag == "LevelItem");
+			tiles.Sort((a, b) => a.transform.localPosition.x.CompareTo(b.transform.localPosition.x));
+			if (tiles.Count > 0) s.AppendLine("levels: " + string.Join(" ", tiles.ConvertAll(Tile)));
+			foreach (KeyValuePair<string, List<string>> line in seen)
+				if (Array.IndexOf(Field, line.Key) < 0) s.AppendLine(line.Key + (line.Value.Count > 0 ? ": " + string.Join(" ", line.Value) : string.Empty));
+			// What can be tapped: a name, or its parent and name where two share the name; a button
+			// whose icon Game_Start has greyed out says so.
 			List<GameObject> buttons = shown.FindAll(go => go.GetComponent<Button>() != null || go.GetComponent<EventTriggerListener>() != null);
-			List<string> names = buttons.ConvertAll(go => Tail(go.transform, buttons.FindAll(b => b.name == go.name).Count > 1 ? 2 : 1));
+			List<string> names = buttons.ConvertAll(go => Tail(go.transform, buttons.FindAll(b => b.name == go.name).Count > 1 ? 2 : 1) + (Greyed(go) ? " (grey)" : string.Empty));
 			s.AppendLine("buttons: " + string.Join(" ", names));
 			List<string> ads = new List<string>();
 			if (AndroidActivity.BannerShown) ads.Add("banner");
@@ -199,10 +207,87 @@ namespace Host
 			GameMaster gm = GameMaster.instance;
 			if (gm != null && gm.m_CurrentPlayer != null && gm.m_CurrentPlayer.activeInHierarchy)
 				s.AppendLine("hero: " + Where(gm.m_CurrentPlayer.transform.position));
-			List<string> enemies = new List<string>();
-			foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy")) enemies.Add(Where(e.transform.position));
-			if (enemies.Count > 0) s.AppendLine("enemies: " + string.Join(" ", enemies));
+			foreach (string kind in Field)
+				if (seen.ContainsKey(kind)) s.AppendLine(kind + ": " + string.Join(" ", seen[kind]));
 			return s.ToString();
+		}
+
+		// What stands on the field, each kind on a line after the hero's.
+		static readonly string[] Field = { "holes", "traps", "peas", "diamonds", "lollipop", "enemies" };
+
+		// What a player reads off an object besides its text: the things on the field and where
+		// they stand, the boss and the shields, the overlays and marks on the screens, the suit the
+		// hero wears.
+		static void Look(GameObject go, Dictionary<string, List<string>> seen)
+		{
+			Transform t = go.transform;
+			switch (go.tag)
+			{
+				case "Trap": Note(seen, "holes", Where(t.position)); break;
+				case "Pea": Note(seen, "peas", Where(t.position)); break;
+				case "Diamond": Note(seen, "diamonds", Where(t.position)); break;
+				case "Props": Note(seen, "lollipop", Where(t.position)); break;
+				case "Trap_Hammer":
+				case "Trap_Tank":
+				case "Trap_Thorn":
+				case "Trap_Car":
+				case "Trap_Hat":
+				case "Trap_Lighting":
+					Transform trap = t;
+					while (!trap.name.StartsWith("Trap_", StringComparison.Ordinal) && trap.parent != null) trap = trap.parent;
+					Note(seen, "traps", trap.name.Replace("(Clone)", string.Empty) + " " + Where(t.position));
+					break;
+				case "Enemy":
+					string marks = string.Empty;
+					SkeletonAnimation look = t.Find("Enemy_A").GetComponent<SkeletonAnimation>();
+					if (look.skeletonDataAsset != null && look.skeletonDataAsset.name == "Boss") marks += " big";
+					Transform shield = t.Find("InvincibleSheild(Clone)");
+					if (shield != null && shield.gameObject.activeSelf) marks += " shield";
+					Note(seen, "enemies", Where(t.position) + marks);
+					break;
+			}
+			if (go.name == "Pencil_Down") Note(seen, "traps", t.parent.name.Replace("(Clone)", string.Empty) + " switch " + Where(t.TransformPoint(go.GetComponent<SphereCollider>().center)));
+			if (go.name.StartsWith("InActive_", StringComparison.Ordinal))
+			{
+				Transform popup = t;
+				while (popup.parent != null && popup.parent.name != "M_GameObjects") popup = popup.parent;
+				Note(seen, popup.name.Replace("(Clone)", string.Empty), go.name);
+			}
+			if (go.name == "NewScore(Clone)") Note(seen, "NewScore", null);
+			ClothHelper cloth = go.GetComponent<ClothHelper>();
+			if (cloth != null)
+			{
+				Spine.Skeleton skeleton = go.GetComponent<SkeletonAnimation>().skeleton;
+				Note(seen, "outfit", string.Join(" ", skeleton.GetAttachmentName("Part1"), skeleton.GetAttachmentName("Part2"), skeleton.GetAttachmentName("Part3")));
+			}
+		}
+
+		// A level tile shows its number, or the boss in its place; the one in the middle is drawn 1.4
+		// times the size of its 88-wide neighbours.
+		static string Tile(GameObject item)
+		{
+			Transform number = item.transform.Find("Text_Level");
+			string tile = number.gameObject.activeSelf ? number.GetComponent<Text>().text : "boss";
+			return ((RectTransform)item.transform).sizeDelta.x > 105f ? "[" + tile + "]" : tile;
+		}
+
+		static void Note(Dictionary<string, List<string>> seen, string line, string item)
+		{
+			if (!seen.ContainsKey(line)) seen[line] = new List<string>();
+			if (item != null) seen[line].Add(item);
+		}
+
+		// An icon in the dull grey that Game_Start gives an arrow it has turned off.
+		static bool Greyed(GameObject button)
+		{
+			for (int i = 0; i < button.transform.childCount; i++)
+			{
+				Image icon = button.transform.GetChild(i).GetComponent<Image>();
+				if (icon == null) continue;
+				Color c = icon.color;
+				if (c.r < 0.9f && Math.Max(c.r, Math.Max(c.g, c.b)) - Math.Min(c.r, Math.Min(c.g, c.b)) < 0.1f) return true;
+			}
+			return false;
 		}
 
 		static string Where(Vector3 p)
