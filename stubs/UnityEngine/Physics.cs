@@ -2,7 +2,8 @@
  * Stand-in for UnityEngine's colliders and the trigger part of physics: each frame the enabled
  * colliders of active objects are checked for overlap (spheres, and boxes as their world-aligned
  * bounds), and a pair that starts touching sends OnTriggerEnter to the scripts on both objects. Colliders on one object, or on an object and its parents, do not touch
- * each other. Nothing is pushed; there is no gravity.
+ * each other; an object with two colliders (the hero's CharacterController and sphere) is told of
+ * once. Nothing is pushed; there is no gravity.
  */
 using System;
 using System.Collections.Generic;
@@ -75,8 +76,8 @@ namespace UnityEngine
 
 	internal static class Physics
 	{
-		// Who has already been told that they touch: (receiving object, other collider).
-		static readonly HashSet<KeyValuePair<GameObject, Collider>> s_Contacts = new HashSet<KeyValuePair<GameObject, Collider>>();
+		// Who has already been told that they touch: (receiving object, other object).
+		static readonly HashSet<KeyValuePair<GameObject, GameObject>> s_Contacts = new HashSet<KeyValuePair<GameObject, GameObject>>();
 
 		internal static void Clear() { s_Contacts.Clear(); }
 
@@ -101,18 +102,18 @@ namespace UnityEngine
 
 			// Told before and still touching, or told now; a pair whose side went off before its
 			// turn is not told and may enter later.
-			HashSet<KeyValuePair<GameObject, Collider>> told = new HashSet<KeyValuePair<GameObject, Collider>>(s_Contacts);
-			HashSet<KeyValuePair<GameObject, Collider>> now = new HashSet<KeyValuePair<GameObject, Collider>>();
+			HashSet<KeyValuePair<GameObject, GameObject>> told = new HashSet<KeyValuePair<GameObject, GameObject>>(s_Contacts);
+			HashSet<KeyValuePair<GameObject, GameObject>> now = new HashSet<KeyValuePair<GameObject, GameObject>>();
 			foreach (KeyValuePair<Collider, Collider> pair in found)
 			{
-				KeyValuePair<GameObject, Collider> contact = new KeyValuePair<GameObject, Collider>(pair.Key.gameObject, pair.Value);
+				KeyValuePair<GameObject, GameObject> contact = new KeyValuePair<GameObject, GameObject>(pair.Key.gameObject, pair.Value.gameObject);
 				now.Add(contact);
 				if (told.Contains(contact) || !Live(pair.Key) || !Live(pair.Value)) continue;
 				told.Add(contact);
-				Send(contact.Key, "OnTriggerEnter", contact.Value);
+				Send(contact.Key, "OnTriggerEnter", pair.Value);
 			}
 			s_Contacts.Clear();
-			foreach (KeyValuePair<GameObject, Collider> contact in now)
+			foreach (KeyValuePair<GameObject, GameObject> contact in now)
 				if (told.Contains(contact)) s_Contacts.Add(contact);
 		}
 
