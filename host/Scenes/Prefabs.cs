@@ -113,10 +113,11 @@ namespace Host.Scenes
 			light.AddComponent<LightManager>();
 			GameObject body = Obj("Body", player);
 
-			// The trail reaches further than the hero, so that an enemy meets the fire first.
+			// The trail reaches further than the hero, so that an enemy meets the fire first: past the
+			// hero's 30 (34 in the zoomed field) by more than two frames of an enemy's run at 600.
 			GameObject firePath = Obj("FirePath");
 			firePath.tag = "Fire";
-			Sphere(firePath, 45f);
+			Sphere(firePath, 64f);
 			firePath.AddComponent<FirePath>();
 			GameObject fire = Obj("FireAnim");
 			Skeleton(fire, Art.Skeleton("Fire", "XH:1"), "XH", true);
