@@ -46,7 +46,9 @@ namespace Host.Scenes
 			GameObject back2 = UI("Canvas_Backgroud2", container);
 			Image("BackGround_Survival2", back2);
 			Image("Background", back2);
+			// The lightning's dimming overlay starts clear; Curtain.Open fades it up to 0.17.
 			Image curtain = Image("Curtain", back2);
+			curtain.color = new Color(0f, 0f, 0f, 0f);
 			curtain.gameObject.AddComponent<Curtain>();
 
 			GameObject plane = Obj("GamePlane", container);
