@@ -254,8 +254,7 @@ namespace Host
 				Note(seen, popup.name.Replace("(Clone)", string.Empty), go.name);
 			}
 			if (go.name == "NewScore(Clone)") Note(seen, "NewScore", null);
-			ClothHelper cloth = go.GetComponent<ClothHelper>();
-			if (cloth != null)
+			if (go.GetComponent<ClothHelper>() != null)
 			{
 				Spine.Skeleton skeleton = go.GetComponent<SkeletonAnimation>().skeleton;
 				Note(seen, "outfit", string.Join(" ", skeleton.GetAttachmentName("Part1"), skeleton.GetAttachmentName("Part2"), skeleton.GetAttachmentName("Part3")));

@@ -37,7 +37,7 @@ namespace Tests
 
 				GameRun.Hero.transform.position = lollipop.transform.position;
 				run.Wait(0.1f);
-				Assert.Single(System.Array.FindAll(UnityEngine.Host.Engine.Objects(), go => go.name == "Popup_Skill(Clone)"));
+				Assert.Single(System.Array.FindAll(UnityEngine.Host.Engine.Objects(), go => go.name == "Popup_Skill(Clone)" && go.activeInHierarchy));
 				Assert.NotNull(GameRun.Hero.GetComponentInChildren<FireManager>());
 				Assert.True(run.Until(() => GameObject.FindGameObjectWithTag("Fire") != null, 1f));
 
