@@ -27,7 +27,8 @@ public class AudioManager : MonoBehaviour {
 	{
 		for(int i = 0,length = m_Musics.Length; i<length;i++)
 		{
-			m_Musics[i] = m_Go.AddComponent<AudioSource>();
+			if(m_Musics[i] == null)
+				m_Musics[i] = m_Go.AddComponent<AudioSource>();
 			m_Musics[i].playOnAwake = false;
 		}
 		m_Musics[0].clip = Resources.Load("Musics/bgmusic")as AudioClip;
@@ -221,6 +222,7 @@ public class AudioManager : MonoBehaviour {
 
 	public void CloseAudio()
 	{
+		StopAllAudios ();
 		M_GameData.GetInstance ().SetIsAudioOpen (false);
 	}
 

@@ -32,7 +32,7 @@ public class M_GameObjectPoolsManager : MonoBehaviour
 
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         m_transform = transform;
 

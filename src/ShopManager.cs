@@ -145,7 +145,7 @@ public class ShopManager : MonoBehaviour {
         }
 		iTween.FadeFrom (m_Button_Ads.gameObject, 0.01f, 0.5f);
 		iTween.FadeFrom (m_ShopPanel,0.01f,0.5f);
-        iTween.FadeTo(m_Button_Close, 0.01f, 0.5f);
+        iTween.FadeFrom(m_Button_Close, 0.01f, 0.5f);
         m_Animaiton_Ads.Play(M_Functions.Button_MoveIn + isAdsReadyAnim);
         m_Animaiton_Ads.wrapMode = WrapMode.Once;
         m_Animation_Close.Play(M_Functions.Button_MoveIn);
@@ -686,6 +686,7 @@ public class ShopManager : MonoBehaviour {
         m_ShopScrollRect.vertical = false;
         StartCoroutine(ItemsMoveIn());
         StartCoroutine(InitSuit());
+        StartCoroutine(checkAds());
     }
 
     IEnumerator ItemsMoveIn()

@@ -467,10 +467,19 @@ public class TouchControl : MonoBehaviour
                 }
             }
             setFireTimer += Time.deltaTime;
-            if (setFireTimer >= setFireTime)
+            if (isFirePath && setFireTimer >= setFireTime)
             {
                 Instantiate(FirePath, m_transform.position, Quaternion.Euler(90f, 0f, 0f));
                 setFireTimer = 0f;
+            }
+        }
+        if (isStrongEffect)
+        {
+            StrongLiveTime -= Time.deltaTime;
+            if (StrongLiveTime < 0f)
+            {
+                isStrongEffect = false;
+                m_transform.localScale = m_origBodyScale;
             }
         }
         MobileInput();
