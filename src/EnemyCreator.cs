@@ -85,8 +85,7 @@ public class EnemyCreator : MonoBehaviour {
 		pos.x += Random.Range(-50f,100f);
 		pos.z += Random.Range(-20f,20f);
 		pos.y = 69.64019f;
-		Quaternion rot = Quaternion.identity;
-		rot.y = 180;
+		Quaternion rot = Quaternion.Euler(0f, 180f, 0f);
 		Transform c = Instantiate(m_enemy,pos,rot) as Transform;
 		// The post-decrement gives orders 110 down to 101. Once LayerOffset is negative, C# %
 		// yields 0 to -9, so orders then cycle from 101 down to 92.

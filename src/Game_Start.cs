@@ -66,6 +66,7 @@ public class Game_Start : MonoBehaviour {
 	bool isTurnRight = false;			//是否按右箭头
 	int waitLeft = 0;
 	int waitRight = 0;
+	int pressCount = 0;				//only the latest press may start repeating
 
 	//从Main场景脚本调用初始化
 	void Start () {
@@ -494,8 +495,9 @@ public class Game_Start : MonoBehaviour {
 	}
 
 	IEnumerator TryChangeLevel(bool isNextLevel) {
+		int press = ++pressCount;
 		yield return new WaitForSeconds (0.5f);
-		if ((isNextLevel && isBUttonRightDown) || (!isNextLevel && isButtonLeftDown)) {
+		if (press == pressCount && ((isNextLevel && isBUttonRightDown) || (!isNextLevel && isButtonLeftDown))) {
 			StartCoroutine(StartChangeLevel(isNextLevel));
 		}
 	}

@@ -122,7 +122,7 @@ public class LollipopManager : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        if (!GameMaster.instance.m_PlayerControl.isDead && GameMaster.instance.m_GameState == GameState.Playing)
+        if (m_collider.enabled && !GameMaster.instance.m_PlayerControl.isDead && GameMaster.instance.m_GameState == GameState.Playing)
         {
             // 开启道具保护状态
             GameMaster.instance.m_PlayerControl.PropProtect();

@@ -224,9 +224,9 @@ public class Single : MonoBehaviour
             GameMaster.instance.PauseGameMove();
 
 
-            m_Pos = m_OrigGameObjectsPos + (m_OrigGameObjectsPos - m_Pos) * 0.12f / 1.25f;
+            Vector3 m_Target = m_OrigGameObjectsPos + (m_OrigGameObjectsPos - m_Pos) * 0.12f / 1.25f;
 
-            iTween.MoveTo(m_GameObjects, iTween.Hash("x", m_Pos.x, "z", m_Pos.z,
+            iTween.MoveTo(m_GameObjects, iTween.Hash("x", m_Target.x, "z", m_Target.z,
                                 "easetype", iTween.EaseType.easeOutCirc,
                                 "time", 0.5f));
         }

@@ -186,7 +186,7 @@ public class Trap_LightningManager : MonoBehaviour {
             m_animation.timeScale = 0;
         }else
         {
-            m_animation.timeScale = wholeTimeScale;
+            m_animation.timeScale = m_collider.enabled ? LightningTimeScale * wholeTimeScale : wholeTimeScale;
         }
         // Also pauses or resumes the parent's towers; with several bolts, each one passes the call
         // on.

@@ -174,6 +174,7 @@ public class enmeyControl : MonoBehaviour
                     m_animation.state.SetAnimation(AnimIndex++, "XH", true);
                 }
                 isDead = false;
+                deadMoveTime = 0.4f;
             }
             else
             {
@@ -295,7 +296,7 @@ public class enmeyControl : MonoBehaviour
                     iTween.RotateTo(gameObject, new Vector3(0, 180, 0), 0.15f);
                 }
 
-
+                return;
             }
             if (!m_agent.enabled)
             {
@@ -1055,6 +1056,11 @@ public class enmeyControl : MonoBehaviour
         if (isEnd || isDead)
         {
             return;
+        }
+        if (m_Sheild != null)
+        {
+            Destroy(m_Sheild.gameObject);
+            isShieldBreaking = false;
         }
         isShield = true;
         m_Sheild = MonoBehaviour.Instantiate(InvincibleSheild, m_transform.position, Quaternion.Euler(90f, 0, 0));

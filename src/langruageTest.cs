@@ -6,7 +6,7 @@ public class langruageTest : MonoBehaviour
     private void Start()
     {
         bool isChs = false;
-        if (Application.systemLanguage.ToString() == SystemLanguage.ChineseTraditional.ToString())
+        if (Application.systemLanguage.ToString() == SystemLanguage.ChineseSimplified.ToString())
         {
             isChs = true;
         }
