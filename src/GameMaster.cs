@@ -1357,7 +1357,7 @@ public class GameMaster : MonoBehaviour {
 		// centered.
 		if(ButtonLock) return;
 		m_audioManager.PlayerAudio_UIButtonClick();
-		GameObject m_setting = Instantiate(Popup_Setting,(Vector3)Vector2.zero,Quaternion.Euler(90f,0f,0f)) as GameObject;
+		GameObject m_setting = Instantiate(Popup_Setting,Vector3.zero,Quaternion.Euler(90f,0f,0f)) as GameObject;
 		m_setting.transform.SetParent(m_transform.parent);
 		m_setting.transform.localPosition = Vector3.zero;
 	}

@@ -154,14 +154,14 @@ public class Game_Start : MonoBehaviour {
 
 	//Main场景运动之后开启
 	public void StartPlay () {
-		if (base.gameObject.activeInHierarchy) {
+		if (gameObject.activeInHierarchy) {
 			MoveOut();
 		}
 	}
 	//开始显示开始界面
 	public void ResetLevel () {
-		if (!base.gameObject.activeInHierarchy) {
-			base.gameObject.SetActive(true);
+		if (!gameObject.activeInHierarchy) {
+			gameObject.SetActive(true);
 			if (M_GameData.GetInstance().GetCurrentStage()==0) {//判断自己
 				Button_Left.SetActive(true);
 				Button_Right.SetActive(true);
@@ -189,8 +189,6 @@ public class Game_Start : MonoBehaviour {
 		
 		if (ThisLevel >= AdvLevel || ThisLevel >= M_Functions.SurvivalLevel-1) {
 			Image_Right.color = ColorNegative;
-			if (!M_Functions.isTestMod) {
-			}
 		} else {
 			Image_Right.color = ColorActive;
 		}

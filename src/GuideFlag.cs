@@ -87,7 +87,7 @@ public class GuideFlag : MonoBehaviour
 	}
 
 	void OnTriggerEnter(Collider other){
-		if(other.tag.ToString() == "Player"){
+		if(other.tag == "Player"){
 			if(isEnd){
 				return;
 			}

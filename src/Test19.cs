@@ -7,18 +7,12 @@ using System.Collections;
 
 public  class Test19 :  MonoBehaviour
 {
-    // Fields
     public GameObject m_player;
     private int count;
 
-    // Methods
-    public Test19 ()
-    {
-    }
-
     private void Start ()
     {
-        base.StartCoroutine(this.create());
+        StartCoroutine(create());
     }
 
  
@@ -26,11 +20,11 @@ public  class Test19 :  MonoBehaviour
     private IEnumerator create ()
     {
         yield return new WaitForSeconds(0.1f);
-        this.count++;
+        count++;
         // Logs the count before this spawn, so the first clone logs 0.
-        UnityEngine.Debug.Log(this.count - 1);
-        UnityEngine.Object.Instantiate(this.m_player, this.m_player.transform.position, UnityEngine.Quaternion.identity);
+        Debug.Log(count - 1);
+        Instantiate(m_player, m_player.transform.position, Quaternion.identity);
         // Starts a fresh copy of itself, so spawning repeats without end.
-        base.StartCoroutine(this.create());
+        StartCoroutine(create());
     }
 }

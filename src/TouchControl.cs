@@ -771,7 +771,7 @@ public class TouchControl : MonoBehaviour
     {
         if (isRevive)
             return;
-        string tag = other.tag.ToString();
+        string tag = other.tag;
         if (tag == "ActiveButton")
         {
             Vector3 m_dirction = m_transform.position - other.gameObject.transform.position;
@@ -807,8 +807,7 @@ public class TouchControl : MonoBehaviour
 
             }
             DeadCause = "Enemy";
-            GameObject temp = other.gameObject;
-            SkeletonAnimation m_SkeletonAnimation = temp.transform.GetComponentInChildren<SkeletonAnimation>();
+            SkeletonAnimation m_SkeletonAnimation = other.transform.GetComponentInChildren<SkeletonAnimation>();
             m_SkeletonAnimation.state.SetAnimation(AnimIndex++, "ZD", true);
             m_SkeletonAnimation.timeScale = 1f;
             PlayerDead();
@@ -877,7 +876,7 @@ public class TouchControl : MonoBehaviour
             deadMoveDirection = (m_transform.position - other.gameObject.transform.position + new Vector3(0f, 0f, UnityEngine.Random.Range(-100, 100))) / deadMoveTime;
             deadMoveDirection.y = 0;
         }
-        else if(tag == "Trap_Hammer" && !isDead &&!isDead)
+        else if(tag == "Trap_Hammer" && !isDead)
         {
             DeadCause = tag;
             PlayerDead();

@@ -62,7 +62,6 @@ public class enmeyControl : MonoBehaviour
     public Transform InvincibleSheild;
     private Transform m_Sheild;
 
-    [HideInInspector]
     void Start()
     {
         m_transform = transform;
@@ -511,7 +510,7 @@ public class enmeyControl : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        string otherTag = other.tag.ToString();
+        string otherTag = other.tag;
         if (otherTag == "ActiveButton")
         {
             isButtonCollide = true;

@@ -31,7 +31,7 @@ public class enmeyControl1 : MonoBehaviour
 
     void Start()
     {
-        m_transform = base.transform;
+        m_transform = transform;
         m_agent = GetComponent<NavMeshAgent>();
 
         // Equal positions make the first speed sample zero.
