@@ -703,14 +703,14 @@ public class GameMaster : MonoBehaviour {
     // 技能反转的操作，改变玩家，敌人等对象的反转信息
 	private void ReveseRole(bool TorF)
 	{
-		GameObject[] m_traps;
+		GameObject[] m_enemies;
 		
 		// Only objects present now are flipped; enemies spawned later are not touched by this
 		// loop.
-		m_traps = GameObject.FindGameObjectsWithTag("Enemy");
-		for(int i=0;i<m_traps.Length;i++)
+		m_enemies = GameObject.FindGameObjectsWithTag("Enemy");
+		for(int i=0;i<m_enemies.Length;i++)
 		{
-			m_traps[i].GetComponent<enmeyControl>().ReveseRole(TorF);
+			m_enemies[i].GetComponent<enmeyControl>().ReveseRole(TorF);
 		};
 	}
 
@@ -1157,14 +1157,14 @@ public class GameMaster : MonoBehaviour {
     public void ClearEnemies()
     {
         // Sends every tagged enemy out through its own MoveOut; entries are null-checked first.
-        GameObject[] m_traps;
-		m_traps = GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] m_enemies;
+		m_enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
-		for(int i=0,j=m_traps.Length;i<j;i++)
+		for(int i=0,j=m_enemies.Length;i<j;i++)
 		{
-			if(m_traps[i] != null)
+			if(m_enemies[i] != null)
 			{
-				m_traps[i].GetComponent<enmeyControl>().MoveOut();
+				m_enemies[i].GetComponent<enmeyControl>().MoveOut();
 			}
         };
     }
@@ -1481,10 +1481,10 @@ public class GameMaster : MonoBehaviour {
 	/// <summary>
 	/// Counts the pea here and lets the pea play its own collect handling.
 	/// </summary>
-	public void AddPea(GameObject m_gold)
+	public void AddPea(GameObject m_pea)
 	{
 		PeaCount ++;
-		m_gold.GetComponent<PeasManager>().CollectPea();
+		m_pea.GetComponent<PeasManager>().CollectPea();
 	}
 
     // 获得一个标志，以此触发获得道具的显示状态
@@ -1544,23 +1544,23 @@ public class GameMaster : MonoBehaviour {
 
     public void PauseEnemyMove()
     {
-        GameObject[] m_traps;
-		m_traps = GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] m_enemies;
+		m_enemies = GameObject.FindGameObjectsWithTag("Enemy");
         
-        for(int i=0,j=m_traps.Length;i<j;i++)
+        for(int i=0,j=m_enemies.Length;i<j;i++)
         {
-            m_traps[i].GetComponent<enmeyControl>().SetPauseGame(true);
+            m_enemies[i].GetComponent<enmeyControl>().SetPauseGame(true);
         }
     }
 
     public void ResumeEnemyMove()
     {
-        GameObject[] m_traps;
-		m_traps = GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] m_enemies;
+		m_enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
-		for(int i=0,j=m_traps.Length;i<j;i++)
+		for(int i=0,j=m_enemies.Length;i<j;i++)
         {
-            m_traps[i].GetComponent<enmeyControl>().SetPauseGame(false);
+            m_enemies[i].GetComponent<enmeyControl>().SetPauseGame(false);
         }
     }
 
@@ -1922,13 +1922,13 @@ public class GameMaster : MonoBehaviour {
             Distance = 400f;
         }
         
-		GameObject[] m_traps;
-		m_traps = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] m_enemies;
+		m_enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
         // 寻找符合范围的怪物，计算出击退的位置以及击退的持续时间
-		for(int i = 0; i < m_traps.Length; ++i)
+		for(int i = 0; i < m_enemies.Length; ++i)
 		{
-            m_EnemyPos = m_traps[i].transform.position;
+            m_EnemyPos = m_enemies[i].transform.position;
             // Enemies at or beyond the radius are not moved.
             if ((m_EnemyPos - m_PlayerPos).magnitude < Distance)
             {
@@ -1964,7 +1964,7 @@ public class GameMaster : MonoBehaviour {
                 }
 
                 // Only x and z are tweened, so the enemy keeps its height.
-                iTween.MoveTo(m_traps[i], iTween.Hash("x", m_BeatPos.x, "z", m_BeatPos.z, "easetype", iTween.EaseType.easeOutQuart, "time", m_BeatTime));
+                iTween.MoveTo(m_enemies[i], iTween.Hash("x", m_BeatPos.x, "z", m_BeatPos.z, "easetype", iTween.EaseType.easeOutQuart, "time", m_BeatTime));
             }
         }
 	}
@@ -2442,14 +2442,14 @@ public class GameMaster : MonoBehaviour {
 	public void ReActiveEnemies()
 	{
 		// Lets each tagged enemy restart after a revive through its own ReActiveEnemy.
-		GameObject[] m_traps;
-		m_traps = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] m_enemies;
+		m_enemies = GameObject.FindGameObjectsWithTag("Enemy");
 		
-		for(int i=0,j=m_traps.Length;i<j;i++)
+		for(int i=0,j=m_enemies.Length;i<j;i++)
 		{
-			if(m_traps[i] != null)
+			if(m_enemies[i] != null)
 			{
-				m_traps[i].GetComponent<enmeyControl>().ReActiveEnemy();
+				m_enemies[i].GetComponent<enmeyControl>().ReActiveEnemy();
 			}
 		};
 	}

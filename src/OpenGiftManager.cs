@@ -63,20 +63,20 @@ public class OpenGiftManager : MonoBehaviour {
         m_transform = transform;
         this.m_SuitPair = m_suitPair;
         m_Gift = m_transform.FindChild("m_Gift").GetComponentInChildren<Image>();
-        int iT = m_SuitPair.SuitIndex - 2;
-        if (iT > 2) {
-            iT -= 1;
+        int spriteIndex = m_SuitPair.SuitIndex - 2;
+        if (spriteIndex > 2) {
+            spriteIndex -= 1;
         }
 
         switch (m_SuitPair.Part) {
             case 1:
-                m_Gift.sprite = m_SpritesPart1[iT];
+                m_Gift.sprite = m_SpritesPart1[spriteIndex];
                 break;
             case 2:
-                m_Gift.sprite = m_SpritesPart2[iT];
+                m_Gift.sprite = m_SpritesPart2[spriteIndex];
                 break;
             case 3:
-                m_Gift.sprite = m_SpritesPart3[iT];
+                m_Gift.sprite = m_SpritesPart3[spriteIndex];
                 break;
             default:
                 break;

@@ -113,7 +113,7 @@ public class TrapMaker : MonoBehaviour
             CurrentRate[3] = TrapsRate[3];
         }
         float nposX, nposZ;
-        int num = 0, trapsCount = 0;
+        int trapIndex = 0, trapsCount = 0;
         int unlockTrapCount = M_GameData.GetInstance().GetTrapKinds();
         for (int i = 0; i < unlockTrapCount; i++)
         {
@@ -121,13 +121,13 @@ public class TrapMaker : MonoBehaviour
         }
         int ran = M_Functions.RandomInt(trapsCount);
 
-        int temp = 0;
+        int rateSum = 0;
         for (int i = 0, c = CurrentRate.Length; i < c; i++)
         {
-            temp += CurrentRate[i];
-            if (ran < temp)
+            rateSum += CurrentRate[i];
+            if (ran < rateSum)
             {
-                num = i;
+                trapIndex = i;
                 break;
             }
         }
@@ -135,12 +135,12 @@ public class TrapMaker : MonoBehaviour
         if (isFirstTrap && CheckNewTrap())
         {
             isFirstTrap = false;
-            num = unlockTrapCount - 1;
+            trapIndex = unlockTrapCount - 1;
         }
         Quaternion trapQuaternion = Quaternion.Euler(90, 0, 0);
         nposX = UnityEngine.Random.Range(-200, 200);
         nposZ = UnityEngine.Random.Range(-270, 380);
-        switch (num)
+        switch (trapIndex)
         {
             case 0:
                 nposX = checkOverLap(nposX, lastTrapPosition.x, trapScale.x, lastTrapScale.x, 200);
@@ -202,8 +202,8 @@ public class TrapMaker : MonoBehaviour
 
         }
         lastTrapPosition = new Vector3(nposX, 70.3f, nposZ);
-        GameObject obj = Instantiate(m_Traps[num], lastTrapPosition, trapQuaternion);
-        switch (num)
+        GameObject trap = Instantiate(m_Traps[trapIndex], lastTrapPosition, trapQuaternion);
+        switch (trapIndex)
         {
             case 0: break;
             case 1:
@@ -211,19 +211,19 @@ public class TrapMaker : MonoBehaviour
                 break;
             case 2:
                 makeTimer += 6;
-                obj.transform.localScale = Vector3.one * 1.2f;
-                obj.GetComponent<Trap_Hammer>().SetHammerLoopTime(3);
+                trap.transform.localScale = Vector3.one * 1.2f;
+                trap.GetComponent<Trap_Hammer>().SetHammerLoopTime(3);
                 break;
             case 3:
                 makeTimer += 6.5f;
                 break;
             case 6:
                 makeTimer += 1;
-                obj.transform.position = new Vector3(11, 70, 59);
+                trap.transform.position = new Vector3(11, 70, 59);
                 break;
             case 7:
                 makeTimer += 2;
-                obj.transform.position = new Vector3(11, 70, 59);
+                trap.transform.position = new Vector3(11, 70, 59);
                 break;
             case 4:
                 makeTimer += 6;
@@ -249,7 +249,7 @@ public class TrapMaker : MonoBehaviour
 
         }
 
-        obj.transform.SetParent(transform.parent);
+        trap.transform.SetParent(transform.parent);
 
 
     }
