@@ -14,7 +14,7 @@ public class ClothHelper : MonoBehaviour
 	{
 		for (int i = 1; i < 4; i++)
 		{
-			LChangeSkinBaseOnDynamicSkin((ESkin)(100 + M_GameData.GetInstance().GetUsedClothPartIndex(i)), (ESlot)(200 + i));
+			LChangeSkinBaseOnDynamicSkin(ESkin.Null + M_GameData.GetInstance().GetUsedClothPartIndex(i), ESlot.Null + i);
 		}
 	}
 

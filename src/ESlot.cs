@@ -1,6 +1,6 @@
 /// <summary>
 /// ESlot
-/// The three clothing parts, taken as (ESlot)(200 + part), as ESkin takes 100 + suit.
+/// The three clothing parts, taken as ESlot.Null + part, as ESkin takes ESkin.Null + suit.
 /// </summary>
 public enum ESlot
 {

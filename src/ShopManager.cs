@@ -175,7 +175,7 @@ public class ShopManager : MonoBehaviour {
     IEnumerator InitSuit () {
 		yield return new WaitForEndOfFrame ();
 		for(int i=1;i<4;i++)
-			m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin ((ESkin)(100+M_GameData.GetInstance ().GetUsedClothPartIndex (i)), (ESlot)(200 + i));
+			m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin (ESkin.Null + M_GameData.GetInstance ().GetUsedClothPartIndex (i), ESlot.Null + i);
 	}
 
 	void M_PlayerShowAnim_state_End (Spine.AnimationState state, int trackIndex)
@@ -512,12 +512,12 @@ public class ShopManager : MonoBehaviour {
                 break;
         }
 
-		m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin ((ESkin)(100 + PartIndex), (ESlot)(200 + Part));
+		m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin (ESkin.Null + PartIndex, ESlot.Null + Part);
         
         for (int i = 1;i<4;i++)
         {
             if (i==Part) continue;
-            m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin((ESkin)(100 + M_GameData.GetInstance().GetUsedClothPartIndex(i)), (ESlot)(200 + i));
+            m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin(ESkin.Null + M_GameData.GetInstance().GetUsedClothPartIndex(i), ESlot.Null + i);
         }
 
         //playerShow player action
@@ -585,7 +585,7 @@ public class ShopManager : MonoBehaviour {
             default:
                 break;
         }
-		m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin (ESkin.Pifu5, (ESlot)(200 + Part));
+		m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin (ESkin.Pifu5, ESlot.Null + Part);
         bool IsUnlockReady = false;
 		switch (Part) {
 		case 1:

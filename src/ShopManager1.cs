@@ -192,7 +192,7 @@ public class ShopManager1 : MonoBehaviour {
         yield return new WaitForEndOfFrame ();
         for (int i = 1; i < 4; i++)
         {
-            m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin ((ESkin)(100 + M_GameData.GetInstance ().GetUsedClothPartIndex (i)), (ESlot)(200 + i));
+            m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin (ESkin.Null + M_GameData.GetInstance ().GetUsedClothPartIndex (i), ESlot.Null + i);
         }
     }
 
@@ -506,14 +506,14 @@ public class ShopManager1 : MonoBehaviour {
                 break;
             }
         }
-        m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin ((ESkin)(100 + PartIndex), (ESlot)(200 + Part));
+        m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin (ESkin.Null + PartIndex, ESlot.Null + Part);
         for (int i = 1; i < 4; i++)
         {
             if (i == Part)
             {
                 continue;
             }
-            m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin ((ESkin)(100 + M_GameData.GetInstance ().GetUsedClothPartIndex (i)), (ESlot)(200 + i));
+            m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin (ESkin.Null + M_GameData.GetInstance ().GetUsedClothPartIndex (i), ESlot.Null + i);
         }
 
         int RandomSound = UnityEngine.Random.Range (0, 2);
@@ -573,7 +573,7 @@ public class ShopManager1 : MonoBehaviour {
             }
         }
 
-        m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin (ESkin.Pifu5, (ESlot)(200 + Part));
+        m_ShopClothHelper.LChangeSkinBaseOnDynamicSkin (ESkin.Pifu5, ESlot.Null + Part);
 
         bool CompleteFlag = false;
         switch (Part)

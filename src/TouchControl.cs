@@ -1098,7 +1098,7 @@ public class TouchControl : MonoBehaviour
             return;
         for (int i = 1; i < 4;i++)
         {
-            m_clothHelper.LChangeSkinBaseOnDynamicSkin(((ESkin)(100 + M_GameData.GetInstance().GetUsedClothPartIndex(i))), (ESlot)(200 + i));
+            m_clothHelper.LChangeSkinBaseOnDynamicSkin(ESkin.Null + M_GameData.GetInstance().GetUsedClothPartIndex(i), ESlot.Null + i);
         }
         
     }
