@@ -86,10 +86,10 @@ public class EnemyCreator : MonoBehaviour {
 		pos.z += Random.Range(-20f,20f);
 		pos.y = 69.64019f;
 		Quaternion rot = Quaternion.Euler(0f, 180f, 0f);
-		Transform c = Instantiate(m_enemy,pos,rot) as Transform;
+		Transform enemy = Instantiate(m_enemy,pos,rot) as Transform;
 		// The post-decrement gives orders 110 down to 101. Once LayerOffset is negative, C# %
 		// yields 0 to -9, so orders then cycle from 101 down to 92.
-		c.FindChild("Enemy_A").GetComponent<MeshRenderer>().sortingOrder = 101 + LayerOffset--%10;
+		enemy.FindChild("Enemy_A").GetComponent<MeshRenderer>().sortingOrder = 101 + LayerOffset--%10;
 		
 		//if the enemies are numerous, a big enemy will be at
 		
@@ -97,7 +97,7 @@ public class EnemyCreator : MonoBehaviour {
 		
 			EndlessEnemies++;
 			if(EndlessEnemies % 40 == 0 && isEnemyGroupMake == false){
-				c.GetComponent<enmeyControl>().SetBigEnemy();
+				enemy.GetComponent<enmeyControl>().SetBigEnemy();
 			}
 		}else {
 			m_level = M_GameData.GetInstance().GetThisLevel();
@@ -105,7 +105,7 @@ public class EnemyCreator : MonoBehaviour {
 			if(EnemiesInLevel == 0){
 				// && binds before ||, so boss levels are 18, 21, 24 and so on, plus 49.
 				if((m_level - 18)%3 == 0&& m_level >= 18 || m_level == 49){
-					c.GetComponent<enmeyControl>().SetBigEnemy();
+					enemy.GetComponent<enmeyControl>().SetBigEnemy();
 					GameMaster.instance.SetBossState(true);
 				}
 			}

@@ -116,18 +116,18 @@ public class LevelPicker : MonoBehaviour {
     }
 
     public void CleanUnusedItems() {
-        GameObject[] m_Tag = GameObject.FindGameObjectsWithTag("LevelItem");
+        GameObject[] m_LevelItems = GameObject.FindGameObjectsWithTag("LevelItem");
         bool isUsed = false;
-        for (int i = 0, length = m_Tag.Length; i < length; i++) {
+        for (int i = 0, length = m_LevelItems.Length; i < length; i++) {
             isUsed = false;
             for (int j = 0; j < 3; j++) {
-                if (m_Items[j] != null && m_Tag[i] == m_Items[j].gameObject) {
+                if (m_Items[j] != null && m_LevelItems[i] == m_Items[j].gameObject) {
                     isUsed = true;
                     break;
                 }
             }
             if (!isUsed) {
-                Destroy(m_Tag[i]);
+                Destroy(m_LevelItems[i]);
             }
         }
     }
