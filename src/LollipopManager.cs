@@ -63,8 +63,6 @@ public class LollipopManager : MonoBehaviour
         timeScale *= 0.8f;
         m_animation.timeScale = timeScale;
 
-        Vector3 m_MidPos = (m_transform.position + m_FinalPos * 4f) / 5f;
-
         Vector3[] paths = new Vector3[4];
         paths[0] = m_transform.position;
         paths[2] = (m_FinalPos * 9 + paths[0]) / 10;

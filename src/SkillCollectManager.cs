@@ -70,8 +70,7 @@ public class SkillCollectManager : MonoBehaviour
 	public Vector3 GetACollectPos()
 	{
 		// Cycles 0, 1, 2, 0 regardless of the energy count, so the fourth call returns slot 0.
-		Vector3 _collectPos = m_energies[CurrentCollectPosIndex++%EnergyLength].transform.position;;
-		return _collectPos;
+		return m_energies[CurrentCollectPosIndex++%EnergyLength].transform.position;
 	}
 	
 	public void CollectEnergy()

@@ -720,27 +720,22 @@ public class TouchControl : MonoBehaviour
             EdgeScale = 0.95f;
         else
             EdgeScale = 1f;
-        bool isNeedCheck = false;
         m_checkPos = Vector3.zero;
         nowPos = m_transform.localPosition;
         if (nowPos.x > 350f * EdgeScale)
         {
-            isNeedCheck = true;
             m_checkPos.x = 350f * EdgeScale - nowPos.x;
         }
         else if (nowPos.x < -380f * EdgeScale)
         {
-            isNeedCheck = true;
             m_checkPos.x = -380f * EdgeScale - nowPos.x;
         }
         if (m_transform.localPosition.z > 230f * EdgeScale)
         {
-            isNeedCheck = true;
             m_checkPos.z = 230f * EdgeScale - nowPos.z;
         }
         else if (nowPos.z < -230f * EdgeScale)
         {
-            isNeedCheck = true;
             m_checkPos.z = -230f * EdgeScale - nowPos.z;
         }
         if (m_transform.localPosition.y != 0)

@@ -812,7 +812,7 @@ public class enmeyControl : MonoBehaviour
             m_animation.state.End -= state_End;
             m_animation.state.Event -= M_animation_state_Event;
         }
-        catch (System.Exception ex)
+        catch (System.Exception)
         {
 
         }
