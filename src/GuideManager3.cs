@@ -42,13 +42,13 @@ public class GuideManager3 : MonoBehaviour
 		m_GuideText = m_transform.FindChild ("Image_Up").FindChild ("Text_Guide").GetComponent<Text> ();
 		m_Curtain = m_transform.FindChild ("Curtain").gameObject;
 
-		int temp = (int)Single.GetInstance().CheckGameLanguage();
-		m_GuideText.text = m_GuideTexts[GuideIndex-1,temp];
+		int languageIndex = (int)Single.GetInstance().CheckGameLanguage();
+		m_GuideText.text = m_GuideTexts[GuideIndex-1,languageIndex];
 		m_Popup = m_transform.FindChild("Popup");
 		m_ButtonClose = m_Popup.FindChild("Button_Close").gameObject;
 		m_CloseText = m_ButtonClose.transform.FindChild("Text_Close").GetComponent<Text>();
-		m_CloseText.text = m_Text_Close[temp];
-		if(temp >0){
+		m_CloseText.text = m_Text_Close[languageIndex];
+		if(languageIndex >0){
 			m_CloseText.fontSize = 65;
 		}
 

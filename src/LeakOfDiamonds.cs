@@ -28,13 +28,13 @@ public class LeakOfDiamonds : MonoBehaviour
 
 		m_text = transform.FindChild("Text_Info").GetComponent<Text>();
 		
-		switch((int)Single.GetInstance().CheckGameLanguage()){
+		switch(Single.GetInstance().CheckGameLanguage()){
 			
-		case 1:
+		case GameLanguage.Chinese_S:
 			m_text.text = "亲，钻石不够啦！";
 			
 			break;
-		case 2:
+		case GameLanguage.Chinese_T:
 			m_text.text = "鑽石不足";
 			break;
 		default:

@@ -391,13 +391,13 @@ public class ShopManager : MonoBehaviour {
             switch (Single.GetInstance().CheckGameLanguage())
             {
                 case GameLanguage.Chinese_S:
-                    m_Text_AdsTime.text = "已完成"; ;
+                    m_Text_AdsTime.text = "已完成";
                     break;
                 case GameLanguage.Chinese_T:
-                    m_Text_AdsTime.text = "已达成";;
+                    m_Text_AdsTime.text = "已达成";
                     break;
                 default:
-                    m_Text_AdsTime.text = "complete";;
+                    m_Text_AdsTime.text = "complete";
                     break;
             }
         }

@@ -385,12 +385,12 @@ public class ShopManager1 : MonoBehaviour {
             m_Text_AdsTime.text = CurrentAdsTime.ToString ();
         else
         {
-            switch ((int)Single.GetInstance ().CheckGameLanguage ())
+            switch (Single.GetInstance ().CheckGameLanguage ())
             {
-                case 1:
+                case GameLanguage.Chinese_S:
                     m_Text_AdsTime.text = "已完成";
                     break;
-                case 2:
+                case GameLanguage.Chinese_T:
                     m_Text_AdsTime.text = "已达成";
                     break;
                 default:
@@ -742,9 +742,9 @@ public class ShopManager1 : MonoBehaviour {
 
     private void CheckLanguage ()
     {
-        int i = (int)Single.GetInstance ().CheckGameLanguage ();
-        m_Text_Ads.text = AdsText [i];
-        if (i > 0)
+        int languageIndex = (int)Single.GetInstance ().CheckGameLanguage ();
+        m_Text_Ads.text = AdsText [languageIndex];
+        if (languageIndex > 0)
         {
             m_Text_Ads.fontSize = 45;
         } else
