@@ -27,9 +27,9 @@ public class DiamondManager : MonoBehaviour {
 
 	private void M_Animation_state_End(Spine.AnimationState state, int trackIndex)
 	{
-		string trackEntry = state.GetCurrent(trackIndex).ToString();
+		string animationName = state.GetCurrent(trackIndex).ToString();
 
-		switch (trackEntry) {
+		switch (animationName) {
 		case "RC":
 			if (isOut) {
 				return;
@@ -58,10 +58,6 @@ public class DiamondManager : MonoBehaviour {
 		}
 
 		transform.GetComponent<MeshRenderer> ().sortingOrder = 150;
-
-		if (isOut) {
-			return;
-		}
 
 		m_collider.enabled = false;
 
