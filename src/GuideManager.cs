@@ -77,9 +77,9 @@ public class GuideManager : MonoBehaviour
 		
 		if (GameMaster.instance.m_GameState == GameState.Playing) {
 			GameMaster.instance.m_CurrentPlayer.GetComponent<TouchControl> ().SetPauseGame (false);
-			GameObject[] m_GameObject = GameObject.FindGameObjectsWithTag ("Enemy");
-			for (int i=0,temp = m_GameObject.Length; i<temp; i++) {
-				m_GameObject [i].GetComponent<enmeyControl> ().SetPauseGame (false);
+			GameObject[] m_Enemies = GameObject.FindGameObjectsWithTag ("Enemy");
+			for (int i=0,temp = m_Enemies.Length; i<temp; i++) {
+				m_Enemies [i].GetComponent<enmeyControl> ().SetPauseGame (false);
 			}
 			
 			GameObject[] m_Traps = GameObject.FindGameObjectsWithTag ("Trap");

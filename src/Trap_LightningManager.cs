@@ -45,7 +45,7 @@ public class Trap_LightningManager : MonoBehaviour {
     /// <summary>
     /// Start requires this object's parent to carry Trap_Lighting.
     /// </summary>
-    private Trap_Lighting m_TrapManager;
+    private Trap_Lighting m_TrapLighting;
 
     // 延迟
     public float DelayTime = 0;
@@ -65,7 +65,7 @@ public class Trap_LightningManager : MonoBehaviour {
     // Use this for initialization
     void Start () {
         m_transform = transform;
-        m_TrapManager = m_transform.parent.GetComponent<Trap_Lighting>();
+        m_TrapLighting = m_transform.parent.GetComponent<Trap_Lighting>();
 
         m_animation = m_transform.GetComponent<SkeletonAnimation>();
         m_animation.state.End += state_End;
@@ -123,7 +123,7 @@ public class Trap_LightningManager : MonoBehaviour {
                 {
                     return;
                 }
-                m_TrapManager.TowerMoveOut();
+                m_TrapLighting.TowerMoveOut();
                 GameMaster.instance.CloseCurtain();
 
                 break;
@@ -146,7 +146,7 @@ public class Trap_LightningManager : MonoBehaviour {
                     StartCoroutine(PlayNextTurn());
                     return;
                 }
-                m_TrapManager.LightningEnd();
+                m_TrapLighting.LightningEnd();
                 AudioManager.GetInstance().LightningAudioEnd();
                 Destroy(this.gameObject);
                 break;
@@ -190,7 +190,7 @@ public class Trap_LightningManager : MonoBehaviour {
         }
         // Also pauses or resumes the parent's towers; with several bolts, each one passes the call
         // on.
-        m_TrapManager.PauseTowerAnimaiton(isPauseGame);
+        m_TrapLighting.PauseTowerAnimaiton(isPauseGame);
     }
 
     /// <summary>
